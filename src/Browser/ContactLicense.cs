@@ -1,0 +1,48 @@
+using System;
+using System.ComponentModel;
+using System.Web;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+namespace Welririx.Core.Browser
+{
+	/// <summary>
+	///		Summary description for ContactLicense.
+	/// </summary>
+	public abstract class ContactLicense : System.Web.UI.UserControl
+	{
+		
+
+		/// <summary>
+		/// Intentionally empty; the grid is filled by ContactLicenseApplet.
+		/// </summary>
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			// Put user code to initialize the page here
+		}
+
+		#region Web Form Designer generated code
+		/// <summary>
+		/// InitializeComponent must run before base.OnInit so the Load handler is attached before
+		/// Load fires.
+		/// </summary>
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,55 @@
+using Welririx.UI.Web.Controls;
+using Welririx.Core.Business;
+using Welririx.Core.Utils;
+using Welririx.Presentation;
+using System.Data;
+using Welririx.LangRes;
+
+namespace Welririx.Core.Browser
+{
+	/// <summary>
+	/// Applet to called by the WebDatabaseContentProxy for the PropertyCase.
+	/// </summary>
+	public class PropertyCaseApplet : PropertyCaseGridAppletBase
+	{
+        /// <summary>
+        /// This must match the grid ID in PropertyCase.ascx, because FindControl looks the grid up
+        /// by this string.
+        /// </summary>
+        private static readonly string _GridId = "_gridPropertyCaseLink";
+
+		protected override string PageUrl
+		{
+			get { return this.PagePath + "/ChildApplets/PropertyCase.ascx"; }
+		}
+
+		/// <summary>
+		/// Loads the cases for this property, filtered on Property.PropertyKey. The grid is filled
+		/// only on success.
+		/// </summary>
+		protected override Result InitialLoad()
+		{
+			Result r = Result.Success;
+			Grid g = (Grid)this.FindControl(_GridId);
+			DataTable d;
+			r = this.LoadData((int)base.Key, out d, "Property.PropertyKey");
+			if (r.IsSuccess) {
+				r = g.State.AddData(d, true);
+			}
+			return r;
+		}
+
+		/// <summary>
+		/// Counts rows into result[0]. int.Parse throws on text that is not a number, and there is
+		/// no catch here.
+		/// </summary>
+		public override Result GetDataCount(string key, int[] result)
+		{
+			Result r = Result.Success;
+			DataTable d;
+			r = this.LoadData(int.Parse(key), out d, "Property.PropertyKey");
+			result[0] = d.Rows.Count;
+			return r;
+		}
+	}
+}
