@@ -744,6 +744,13 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
       return result;
     }
 
+    public Result MapDelegate(object[] obj)
+    {
+      Result result = Result.Success;
+
+      return result;
+    }
+
     /// <summary>
     /// After a detail link returns, the selected record is reloaded, its node replaced and the
     /// detail pane refreshed.
@@ -1316,7 +1323,7 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
                 ServerApplication.GetDateNow()));
               queryConstraints.Add(new IDOpNestCollection(
                 innerConstraints,
-                Concatinator.AND, Concatinator.OR));
+                Concatinator.OR, Concatinator.AND));
             }
 
             if (GetControlValueContaining("ebStatus") != null)

@@ -9,7 +9,6 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.UI.Web.Events;
 using Welririx.Core.Configuration;
-using Welririx.Core.Browser.CDR;
 using CDRBuilding = Welririx.CDR.Building;
 using CDRUse = Welririx.CDR.Use;
 using CDRPlanning = Welririx.CDR.Planning;

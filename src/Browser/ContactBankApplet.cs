@@ -128,7 +128,7 @@ namespace Welririx.Core.Browser
 			pOperatives.Add(new IDOperativeByCommonID("Resources", "IdentityBanking.Identity.PrimaryDuplicate", uultPriStr));
 			// Nests the two conditions so that either one matches: the account's identity is the
 			// primary itself, or its primary duplicate is.
-			IDOpNestCollection pOpNest = new IDOpNestCollection(pOperatives, Concatinator.And, Concatinator.OR);
+			IDOpNestCollection pOpNest = new IDOpNestCollection(pOperatives, Concatinator.OR, Concatinator.And);
 			
 			pOperatives = new DBOperativeCollection();
 			pOperatives.Add(pOpNest);

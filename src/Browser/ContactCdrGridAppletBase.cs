@@ -127,7 +127,7 @@ namespace Welririx.Core.Browser
 
 			if ( isPrimaryColumn != null )
 			{
-				filter.Add(new IDOperativeByCommonID(@"CDR."+ cdrFamily, moniker + @"." + contactLinkCollectionProperty + @"." + isPrimaryColumn, ComparisonOperator.EqualsNoCase, @"Y"));
+				filter.Add(new IDOperativeByCommonID(@"CDR."+ cdrFamily, moniker + @"." + contactLinkCollectionProperty + @"." + isPrimaryColumn, ComparisonOperator.NE, @"Y"));
 			}
 
 			// we have to dip down into the database instead of using the web business object

@@ -116,13 +116,7 @@ namespace Welririx.Core.Browser
 			id.IdentityKey = key;
 			result = id.LoadByKey();
 
-			// Created through NewComponent with CurrentUser so it carries the current user's
-			// organization.
-			ResourcesFX.IContractorsLicense con = (ResourcesFX.IContractorsLicense) NewComponent("Welririx.Resources.ContractorsLicense", CurrentUser); //NewComponent to have currentuser organization
-			con.ContractorsLicenseKey = 1369;
-			result = con.LoadByKey();
-
-			// The licences are copied only when the preceding load succeeded.
+			// The licences are copied only when the identity loaded.
 			if(result.IsSuccess)
 			{
 				ResourcesFX.IContractorsLicenseCollection contractorLicenses;

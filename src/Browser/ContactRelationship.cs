@@ -186,7 +186,7 @@ namespace Welririx.Core.Browser
 			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Destination.PrimaryDuplicate", iUltPriKey));
 			// Either condition matches: the primary itself, or a record whose primary duplicate is
 			// it.
-			IDOpNestCollection nest = new IDOpNestCollection(operatives, Concatinator.And, Concatinator.OR);
+			IDOpNestCollection nest = new IDOpNestCollection(operatives, Concatinator.OR, Concatinator.And);
 					
 			operatives = new DBOperativeCollection();
 			operatives.Add(nest);
@@ -199,7 +199,7 @@ namespace Welririx.Core.Browser
 			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Source", iUltPriKey));
 			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Source.PrimaryDuplicate", iUltPriKey));
 			// Mirror of the first query, matching the Source side.
-			nest = new IDOpNestCollection(operatives, Concatinator.And, Concatinator.OR);
+			nest = new IDOpNestCollection(operatives, Concatinator.OR, Concatinator.And);
 					
 			operatives = new DBOperativeCollection();
 			operatives.Add(nest);

@@ -1,6 +1,7 @@
 namespace Welririx.Core.Browser
 {
 	using Welririx.CDR.CodeEnforcement;
+	using Welririx.Core.Browser.Diagnostics;
 	using Welririx.Core.Business;
 	using Welririx.Core.Cache;
 	using Welririx.Core.Data;

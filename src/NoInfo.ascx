@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<div class="noinfo">Select a subnode to see its records.</div>

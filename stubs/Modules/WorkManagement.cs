@@ -1,0 +1,25 @@
+// Stand-in for the WorkManagement module (Welririx.WorkManagement): work orders.
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+  public interface IWorkOrder : IComponent
+  {
+    int WorkOrderNumber { get; }
+  }
+
+  public interface IWorkOrderCollection : IComponentCollection
+  {
+    int Address { get; set; }
+  }
+
+  public class WorkOrder : Component, IWorkOrder
+  {
+    public int WorkOrderNumber { get { return Int("WorkOrderNumber"); } }
+  }
+
+  public class WorkOrderCollection : ComponentCollection, IWorkOrderCollection
+  {
+    public int Address { get { return Filter("Address"); } set { Filter("Address", value); } }
+  }
+}
