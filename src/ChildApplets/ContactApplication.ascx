@@ -1,20 +1,20 @@
 <%@ Control Language="C#" Inherits="Welririx.Core.Browser.ContactApplication" %>
 <w:Grid ID="_gridContactApplicationLink" runat="server">
-<w:GridColumn ID="_gcKey" runat="server" Header="Key" ServerRule="OnGridZoom" />
-<w:GridColumn ID="_gcNumber" runat="server" Header="Number" />
-<w:GridColumn ID="_gcProduct" runat="server" Header="Product" />
-<w:GridColumn ID="_gcName" runat="server" Header="Name" />
-<w:GridColumn ID="_gcType" runat="server" Header="Type" />
-<w:GridColumn ID="_gcStatus" runat="server" Header="Status" />
-<w:GridColumn ID="_gcWorkType" runat="server" Header="Work Type" />
-<w:GridColumn ID="_gcOccupancy" runat="server" Header="Occupancy" />
-<w:GridColumn ID="_gcMilestone" runat="server" Header="Milestone" />
-<w:GridColumn ID="_gcIsPrimary" runat="server" Header="Primary" />
-<w:GridColumn ID="_gcProcessed" runat="server" Header="Processed" />
-<w:GridColumn ID="_gcApproved" runat="server" Header="Approved" />
-<w:GridColumn ID="_gcIssued" runat="server" Header="Issued" />
-<w:GridColumn ID="_gcFinal" runat="server" Header="Final" />
-<w:GridColumn ID="_gcTempCOO" runat="server" Header="Temp COO" />
-<w:GridColumn ID="_gcCOO" runat="server" Header="COO" />
-<w:GridColumn ID="_gcExpired" runat="server" Header="Expired" />
+<w:GridColumn ID="_gcKey" runat="server" Header="Key" ServerRule="OnGridZoom"/>
+<w:GridColumn ID="_gcNumber" runat="server" Header="Number"/>
+<w:GridColumn ID="_gcProduct" runat="server" Header="Product"/>
+<w:GridColumn ID="_gcName" runat="server" Header="Name"/>
+<w:GridColumn ID="_gcType" runat="server" Header="Type"/>
+<w:GridColumn ID="_gcStatus" runat="server" Header="Status"/>
+<w:GridColumn ID="_gcWorkType" runat="server" Header="Work Type"/>
+<w:GridColumn ID="_gcOccupancy" runat="server" Header="Occupancy"/>
+<w:GridColumn ID="_gcMilestone" runat="server" Header="Milestone"/>
+<w:GridColumn ID="_gcIsPrimary" runat="server" Header="Primary"/>
+<w:GridColumn ID="_gcProcessed" runat="server" Header="Processed"/>
+<w:GridColumn ID="_gcApproved" runat="server" Header="Approved"/>
+<w:GridColumn ID="_gcIssued" runat="server" Header="Issued"/>
+<w:GridColumn ID="_gcFinal" runat="server" Header="Final"/>
+<w:GridColumn ID="_gcTempCOO" runat="server" Header="Temp COO"/>
+<w:GridColumn ID="_gcCOO" runat="server" Header="COO"/>
+<w:GridColumn ID="_gcExpired" runat="server" Header="Expired"/>
 </w:Grid>

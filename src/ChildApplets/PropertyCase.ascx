@@ -1,21 +1,21 @@
 <%@ Control Language="C#" %>
 <w:Grid ID="_gridPropertyCaseLink" runat="server">
-<w:GridColumn ID="_gcKey" runat="server" Header="Key" ServerRule="OnGridZoom" />
-<w:GridColumn ID="_gcNumber" runat="server" Header="Number" />
-<w:GridColumn ID="_gcName" runat="server" Header="Name" />
-<w:GridColumn ID="_gcType" runat="server" Header="Type" />
-<w:GridColumn ID="_gcStatus" runat="server" Header="Status" />
-<w:GridColumn ID="_gcResolution" runat="server" Header="Resolution" />
-<w:GridColumn ID="_gcGroup" runat="server" Header="Group" />
-<w:GridColumn ID="_gcMilestone" runat="server" Header="Milestone" />
-<w:GridColumn ID="_gcIsPrimary" runat="server" Header="Primary" />
-<w:GridColumn ID="_gcProcessed" runat="server" Header="Processed" />
-<w:GridColumn ID="_gcResolved" runat="server" Header="Resolved" />
-<w:GridColumn ID="_gcExpired" runat="server" Header="Expired" />
-<w:GridColumn ID="_gcAddress" runat="server" Header="Address" />
-<w:GridColumn ID="_gcAddressKey" runat="server" Header="Address Key" ServerRule="OnZoomAddress" />
-<w:GridColumn ID="_gcParcel" runat="server" Header="Parcel" />
-<w:GridColumn ID="_gcParcelKey" runat="server" Header="Parcel Key" ServerRule="OnZoomParcel" />
-<w:GridColumn ID="_gcProperty" runat="server" Header="Property" />
-<w:GridColumn ID="_gcPropertyKey" runat="server" Header="Property Key" ServerRule="OnZoomProperty" />
+<w:GridColumn ID="_gcKey" runat="server" Header="Key" ServerRule="OnGridZoom"/>
+<w:GridColumn ID="_gcNumber" runat="server" Header="Number"/>
+<w:GridColumn ID="_gcName" runat="server" Header="Name"/>
+<w:GridColumn ID="_gcType" runat="server" Header="Type"/>
+<w:GridColumn ID="_gcStatus" runat="server" Header="Status"/>
+<w:GridColumn ID="_gcResolution" runat="server" Header="Resolution"/>
+<w:GridColumn ID="_gcGroup" runat="server" Header="Group"/>
+<w:GridColumn ID="_gcMilestone" runat="server" Header="Milestone"/>
+<w:GridColumn ID="_gcIsPrimary" runat="server" Header="Primary"/>
+<w:GridColumn ID="_gcProcessed" runat="server" Header="Processed"/>
+<w:GridColumn ID="_gcResolved" runat="server" Header="Resolved"/>
+<w:GridColumn ID="_gcExpired" runat="server" Header="Expired"/>
+<w:GridColumn ID="_gcAddress" runat="server" Header="Address"/>
+<w:GridColumn ID="_gcAddressKey" runat="server" Header="Address Key" ServerRule="OnZoomAddress"/>
+<w:GridColumn ID="_gcParcel" runat="server" Header="Parcel"/>
+<w:GridColumn ID="_gcParcelKey" runat="server" Header="Parcel Key" ServerRule="OnZoomParcel"/>
+<w:GridColumn ID="_gcProperty" runat="server" Header="Property"/>
+<w:GridColumn ID="_gcPropertyKey" runat="server" Header="Property Key" ServerRule="OnZoomProperty"/>
 </w:Grid>

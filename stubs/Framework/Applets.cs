@@ -31,6 +31,7 @@ namespace Welririx.Core
     public readonly List<VisualDelegate> Children = new List<VisualDelegate>();
     public readonly Hashtable State = new Hashtable();
     public readonly Dictionary<string, string> CompMonikers = new Dictionary<string, string>();
+    public readonly Hashtable CompObjects = new Hashtable();
     public readonly Dictionary<string, string> Views = new Dictionary<string, string>();
   }
 
@@ -88,6 +89,8 @@ namespace Welririx.Core
       _record = record;
       foreach (KeyValuePair<string, string> e in record.CompMonikers)
         _items[e.Key] = ComponentFactory.Create(e.Value, StandInUser.Current);
+      foreach (DictionaryEntry e in record.CompObjects)
+        _items[e.Key] = e.Value;
     }
 
     public void Add(string moniker, string id)
@@ -100,6 +103,8 @@ namespace Welririx.Core
     public void Add(IComponent component, string id)
     {
       _items[id] = component;
+      if (_record != null)
+        _record.CompObjects[id] = component;
     }
 
     public IComponent GetByID(string id) { return _items[id] as IComponent; }
@@ -109,7 +114,10 @@ namespace Welririx.Core
     {
       _items.Remove(id);
       if (_record != null)
+      {
         _record.CompMonikers.Remove(id);
+        _record.CompObjects.Remove(id);
+      }
     }
 
     public int Count { get { return _items.Count; } }

@@ -572,7 +572,7 @@ namespace Welririx.UI.Web.Controls
         return;
       DataTable t = new DataTable();
       foreach (GridColumn c in Columns)
-        t.Columns.Add(c.ID);
+        t.Columns.Add(c.ID, typeof(object));
       foreach (IComponent item in items)
         t.Rows.Add(Columns.Select(c => Value(item, c.Field ?? c.ID)).ToArray());
       State.AddData(t, true);
@@ -606,7 +606,7 @@ namespace Welririx.UI.Web.Controls
           w.Write("<tr class=\"row\">");
           foreach (GridColumn c in Columns)
           {
-            object v = t.Columns.Contains(c.Field ?? c.ID) ? r[c.Field ?? c.ID] : null;
+            object v = t.Columns.Contains(c.ID) ? r[c.ID] : null;
             string text = v is DateTime d ? (d == NullDefault.DateTimeDefault ? "" : d.ToShortDateString()) : Convert.ToString(v is DBNull ? null : v);
             w.Write("<td data-col=\"{0}\">{1}</td>", Html.A(c.ID), c.ServerRule != null && text != "" ? Html.Post(text, c.ServerRule, text, Owner, null) : Html.E(text));
           }
