@@ -111,7 +111,7 @@ namespace Welririx.Browser.Tests
 
     public IEnumerable<Match> Links(string rule, string param = "", string node = null)
     {
-      string pattern = "data-rule=\"" + Regex.Escape(rule) + "\" data-param=\"" + Regex.Escape(HttpUtility.HtmlAttributeEncode(param)) + "\" onclick=\"return wx\\('[^']*','[^']*','([^']*)'" + (node == null ? "" : ",'[^']*','" + Regex.Escape(node) + "'");
+      string pattern = "data-rule=\"" + Regex.Escape(rule) + "\" data-param=\"" + Regex.Escape(HttpUtility.HtmlAttributeEncode(param)) + "\" onclick=\"return wx\\('[^']*','[^']*','([^']*)'" + (node == null ? "" : ",'[^']*','" + Regex.Escape(HttpUtility.JavaScriptStringEncode(node)) + "'");
       return Regex.Matches(Html, pattern).Cast<Match>();
     }
 
