@@ -28,9 +28,29 @@ namespace Welririx.Browser.Tests
     }
 
     [Fact]
-    public void WithoutAccessToAnyTypeTheNoPermissionLabelShowsAndSearchAndMapAreDisabled()
+    public void OnlyAccessibleTypesAreListedAndInaccessibleSubnodesShowTheirBareText()
     {
       const int port = 18281;
+      SiteFixture.Run("start", port, "1001");
+      try
+      {
+        Client c = new Client(port).Launch(App);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(c.Html, "<option ").Cast<System.Text.RegularExpressions.Match>());
+        c.Launch(AddressApp, 2);
+        Assert.Equal("Accounts", c.Nodes["#2>Accounts"]);
+        c.Click("OnTreeSelect", "", "#2>Accounts");
+        Assert.Contains("class=\"noinfo\"", c.Html);
+      }
+      finally
+      {
+        SiteFixture.Run("stop", port);
+      }
+    }
+
+    [Fact]
+    public void WithoutAccessToAnyTypeTheNoPermissionLabelShowsAndSearchAndMapAreDisabled()
+    {
+      const int port = 18381;
       SiteFixture.Run("start", port, "");
       try
       {
@@ -122,14 +142,14 @@ namespace Welririx.Browser.Tests
     }
 
     [Fact]
-    public void OpeningARecordListsItsSubnodesWithCountsAndBareTextWithoutAccess()
+    public void OpeningARecordListsItsSubnodesWithCounts()
     {
       Client c = Search(new Client().Launch(App), "c_tpSearch_StreetName", "main");
       Assert.DoesNotContain("#2>Accounts", c.Nodes.Keys);
       c.Click("OnTreeNodeOpen", "", "#2");
       Assert.Equal("Accounts (2)", c.Nodes["#2>Accounts"]);
       Assert.Equal("Applications (0)", c.Nodes["#2>Applications"]);
-      Assert.Equal("Relationships", c.Nodes["#2>Relationships"]);
+      Assert.Equal("Relationships (2)", c.Nodes["#2>Relationships"]);
     }
 
     [Fact]

@@ -1,0 +1,86 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Welririx.Browser.Tests
+{
+  /// <summary>The 43 detail panes, through the page: the subnode count and the grid rows agree.</summary>
+  [Collection("site")]
+  public class PaneTests
+  {
+    private const int Address = BrowserTests.AddressApp, Parcel = BrowserTests.ParcelApp, Property = BrowserTests.PropertyApp, Contact = BrowserTests.IdentityApp;
+
+    /// <summary>Opens the browser on record 2 of a type and selects one of its subnodes.</summary>
+    public static Client Pane(int app, string subnode, int key = 2)
+    {
+      return new Client().Launch(app, key).Click("OnTreeSelect", "", "#" + key + ">" + subnode);
+    }
+
+    private static string Detail(Client c)
+    {
+      return Regex.Match(c.Html, "ucInfoContainer\" class=\"container\">(.*?)<input type=\"hidden\" name=\"__rule\"", RegexOptions.Singleline).Groups[1].Value;
+    }
+
+    [Theory]
+    [InlineData(Address, "Accounts")]
+    [InlineData(Address, "Assets")]
+    [InlineData(Address, "Cases")]
+    [InlineData(Address, "Contacts")]
+    [InlineData(Address, "Licenses")]
+    [InlineData(Address, "Parcels")]
+    [InlineData(Address, "Properties")]
+    [InlineData(Address, "Relationships")]
+    [InlineData(Address, "Services")]
+    [InlineData(Address, "ServiceRequests")]
+    [InlineData(Address, "WorkOrders")]
+    [InlineData(Contact, "Accounts")]
+    [InlineData(Contact, "Addresses")]
+    [InlineData(Contact, "Assets")]
+    [InlineData(Contact, "BankAccounts")]
+    [InlineData(Contact, "Cases")]
+    [InlineData(Contact, "EscrowAccounts")]
+    [InlineData(Contact, "LicensedProfessional")]
+    [InlineData(Contact, "Parcels")]
+    [InlineData(Contact, "Properties")]
+    [InlineData(Contact, "Relationships")]
+    [InlineData(Contact, "ServiceRequests")]
+    [InlineData(Parcel, "Accounts")]
+    [InlineData(Parcel, "Addresses")]
+    [InlineData(Parcel, "Cases")]
+    [InlineData(Parcel, "Contacts")]
+    [InlineData(Parcel, "Licenses")]
+    [InlineData(Parcel, "Parcels")]
+    [InlineData(Parcel, "Properties")]
+    [InlineData(Parcel, "ServiceRequests")]
+    [InlineData(Property, "Accounts")]
+    [InlineData(Property, "Addresses")]
+    [InlineData(Property, "Assets")]
+    [InlineData(Property, "Cases")]
+    [InlineData(Property, "Contacts")]
+    [InlineData(Property, "Licenses")]
+    [InlineData(Property, "Parcels")]
+    [InlineData(Property, "Properties")]
+    public void APaneShowsAsManyRowsAsItsSubnodeCounts(int app, string subnode)
+    {
+      Client c = Pane(app, subnode);
+      int count = int.Parse(Regex.Match(c.Nodes["#2>" + subnode], "\\((\\d+)\\)$").Groups[1].Value);
+      Assert.True(count > 0);
+      Assert.Equal(count, Regex.Matches(Detail(c), "<tr class=\"row\">").Count);
+    }
+
+    [Theory]
+    [InlineData(Address, "Applications")]
+    [InlineData(Parcel, "Applications")]
+    [InlineData(Property, "Applications")]
+    [InlineData(Contact, "Applications")]
+    [InlineData(Contact, "Licenses")]
+    public void APaneBehindARefusedLicenceShowsItsColumnsAndNoRows(int app, string subnode)
+    {
+      Client c = Pane(app, subnode);
+      Assert.EndsWith("(0)", c.Nodes["#2>" + subnode]);
+      Assert.Contains("<th data-col=\"_gcNumber\">", Detail(c));
+      Assert.DoesNotContain("<tr class=\"row\">", Detail(c));
+      Assert.Empty(c.Messages);
+    }
+  }
+}
