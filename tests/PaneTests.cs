@@ -84,3 +84,72 @@ namespace Welririx.Browser.Tests
     }
   }
 }
+
+namespace Welririx.Browser.Tests
+{
+  /// <summary>The rules the panes rest on, and their zooms.</summary>
+  [Collection("site")]
+  public class PaneRulesTests
+  {
+    [Fact]
+    public void PrimaryRecordsComeFirstOnceWithYesThenAssociatedAndLinkedWithNo()
+    {
+      var rows = PaneTests.Pane(BrowserTests.AddressApp, "Cases").Grid("_gridAddressCaseLink");
+      Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r["_gcKey"]));
+      Assert.Equal(new[] { "Yes", "No", "No" }, rows.Select(r => r["_gcIsPrimary"]));
+    }
+
+    [Fact]
+    public void TheNonePlaceholderLeavesItsColumnsBlank()
+    {
+      var linked = PaneTests.Pane(BrowserTests.AddressApp, "Cases").Grid("_gridAddressCaseLink")[2];
+      Assert.Equal("", linked["_gcAddress"]);
+      Assert.Equal("", linked["_gcAddressKey"]);
+      Assert.Equal("6", linked["_gcParcelKey"]);
+    }
+
+    [Fact]
+    public void AContactsDuplicatesAreFoundThroughPrimaryDuplicate()
+    {
+      // Case 2 names identity 3, a duplicate of 2, as a contact that is not the primary one.
+      var rows = PaneTests.Pane(BrowserTests.IdentityApp, "Cases").Grid("_gridContactCaseLink");
+      Assert.Equal(new[] { "1:Yes", "2:No" }, rows.Select(r => r["_gcKey"] + ":" + r["_gcIsPrimary"]));
+    }
+
+    [Fact]
+    public void TheHierarchyShowsParentsAndChildren()
+    {
+      Client c = PaneTests.Pane(BrowserTests.ParcelApp, "Parcels");
+      Assert.Equal("3", c.Grid("_gridParents").Single()["_gcParentKey"]);
+      Assert.Equal("4", c.Grid("_gridChildren").Single()["_gcChildKey"]);
+    }
+
+    [Fact]
+    public void AZoomOpensTheBrowserOfTheRowPreloaded()
+    {
+      Client c = PaneTests.Pane(BrowserTests.AddressApp, "Cases").Click("OnZoomParcel", "6");
+      c.Get(c.Opened["Welririx.Core.ParcelBrowserApplet"]);
+      Assert.Contains("#6", c.Nodes.Keys);
+    }
+
+    [Fact]
+    public void AZoomOpensAnotherModulesViewerWithTheKey()
+    {
+      Client c = PaneTests.Pane(BrowserTests.AddressApp, "Cases").Click("OnGridZoom", "1");
+      Assert.Equal("Welririx.CDR.CodeEnforcement.CaseViewerApplet opened by InitView(1)", c.StandIns.Single().Trim());
+    }
+
+    [Fact]
+    public void AddingAndUpdatingBankInformationOpenTheirAppletsAndReloadTheGridOnReturn()
+    {
+      Client c = PaneTests.Pane(BrowserTests.IdentityApp, "BankAccounts");
+      c.Click("OnAddBankInformation");
+      Assert.StartsWith("Welririx.Resources.AddBankAccountApplet opened by InitView([ContactIdentity #3", c.StandIns.Single());
+      c.Click("__return");
+      Assert.Empty(c.StandIns);
+      Assert.Equal(2, c.Grid("_gridContactAccountLink").Count);
+      c.Click("OnUpdateBankInformation", "2");
+      Assert.Equal("Welririx.Resources.UpdateBankAccountApplet opened by InitView(2)", c.StandIns.Single().Trim());
+    }
+  }
+}

@@ -85,8 +85,14 @@ namespace Welririx.Browser.Tests
     public Client Post(string rule, string param = "", string applet = null, string node = null, params string[] fields)
     {
       Dictionary<string, List<string>> form = Inputs();
+      HashSet<string> set = new HashSet<string>();
       for (int i = 0; i + 1 < fields.Length; i += 2)
-        form[fields[i]] = fields[i + 1] == null ? new List<string>() : new List<string> { fields[i + 1] };
+      {
+        if (set.Add(fields[i]) || !form.ContainsKey(fields[i]))
+          form[fields[i]] = new List<string>();
+        if (fields[i + 1] != null)
+          form[fields[i]].Add(fields[i + 1]);
+      }
       form["__rule"] = new List<string> { rule };
       form["__param"] = new List<string> { param };
       form["__applet"] = new List<string> { applet ?? Applet };
@@ -111,7 +117,8 @@ namespace Welririx.Browser.Tests
 
     public IEnumerable<Match> Links(string rule, string param = "", string node = null)
     {
-      string pattern = "data-rule=\"" + Regex.Escape(rule) + "\" data-param=\"" + Regex.Escape(HttpUtility.HtmlAttributeEncode(param)) + "\" onclick=\"return wx\\('[^']*','[^']*','([^']*)'" + (node == null ? "" : ",'[^']*','" + Regex.Escape(HttpUtility.JavaScriptStringEncode(node)) + "'");
+      Func<string, string> js = v => Regex.Escape(HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(v)));
+      string pattern = "onclick=\"return wx\\('" + js(rule) + "','" + js(param) + "','([^']*)'" + (node == null ? "" : ",'[^']*','" + js(node) + "'");
       return Regex.Matches(Html, pattern).Cast<Match>();
     }
 
@@ -134,6 +141,12 @@ namespace Welririx.Browser.Tests
         .Select(r => Regex.Matches(r.Groups[1].Value, "<td data-col=\"([^\"]*)\">(.*?)</td>", RegexOptions.Singleline).Cast<Match>()
           .ToDictionary(c => c.Groups[1].Value, c => HttpUtility.HtmlDecode(Regex.Replace(c.Groups[2].Value, "<[^>]+>", ""))))
         .ToList();
+    }
+
+    /// <summary>The pages of the applets that asked for a window, by moniker.</summary>
+    public Dictionary<string, string> Opened
+    {
+      get { return Regex.Matches(Html, "<div class=\"opened\">Opened ([^:]+): <a href=\"([^\"]+)\"").Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => HttpUtility.HtmlDecode(m.Groups[2].Value)); }
     }
 
     public IEnumerable<string> Messages
