@@ -42,14 +42,14 @@ namespace Welririx.Stubs
         return "\"" + value + "\"";
       if (value is DictionaryEntry)
         return Describe(((DictionaryEntry)value).Value);
+      if (value is IEnumerable)
+        return "[" + string.Join(", ", ((IEnumerable)value).Cast<object>().Select(Describe)) + "]";
       IComponent comp = value as IComponent;
       if (comp != null)
       {
         string text = comp.ToString();
         return comp.GetType().Name + " #" + comp.PrimaryKey + (text == comp.GetType().ToString() ? "" : " " + text);
       }
-      if (value is IEnumerable)
-        return "[" + string.Join(", ", ((IEnumerable)value).Cast<object>().Select(Describe)) + "]";
       return value.ToString();
     }
   }
