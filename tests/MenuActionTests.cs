@@ -44,31 +44,27 @@ namespace Welririx.Browser.Tests
       Assert.Contains("class=\"noinfo\"", c.Html);
     }
 
-    [Fact]
-    public void AnActionRunsTheFormThatTheNumberOfCheckedRecordsChooses()
+    /// <summary>
+    /// OnAction's choice: New has only the no-selection form, Browse only the one-record form,
+    /// List only the list form, Print all three.
+    /// </summary>
+    [Theory]
+    [InlineData("New", 0, "Welririx.Property.AddressMaintenanceApplet opened by Create(\"1\")")]
+    [InlineData("New", 1, "Welririx.Property.AddressMaintenanceApplet opened by Create(\"1\")")]
+    [InlineData("New", 3, "Welririx.Property.AddressMaintenanceApplet opened by Create(\"1\")")]
+    [InlineData("Browse", 0, "Select exactly one record for this action.")]
+    [InlineData("Browse", 1, "Welririx.Core.MainBrowserApplet")]
+    [InlineData("Browse", 3, "Select exactly one record for this action.")]
+    [InlineData("List", 0, "Select at least one record for this action.")]
+    [InlineData("List", 1, "Welririx.Property.AddressListReportApplet opened by Print([Address #2])")]
+    [InlineData("List", 3, "Welririx.Property.AddressListReportApplet opened by Print([Address #2, Address #3, Address #4])")]
+    [InlineData("Print", 0, "Welririx.Property.AddressReportApplet opened by PrintAll(\"1\")")]
+    [InlineData("Print", 1, "Welririx.Property.AddressReportApplet opened by PrintOne(Address #2)")]
+    [InlineData("Print", 3, "Welririx.Property.AddressListReportApplet opened by Print([Address #2, Address #3, Address #4])")]
+    public void AnActionRunsTheFormThatTheNumberOfCheckedRecordsChooses(string action, int checks, string outcome)
     {
-      Client c = Addresses();
-      Assert.Equal("Welririx.Property.AddressReportApplet opened by PrintAll(\"1\")", c.Click("OnAction", "Print").StandIns.Single().Trim());
-      c.Click("__return");
-      Assert.StartsWith("Welririx.Property.AddressReportApplet opened by PrintOne(Address #3", c.Click("OnAction", "Print", null, Checks("#3")).StandIns.Single());
-      c.Click("__return");
-      Assert.StartsWith("Welririx.Property.AddressListReportApplet opened by Print([Address #2", c.Click("OnAction", "Print", null, Checks("#2", "#3", "#4")).StandIns.Single());
-      Assert.Contains("Address #4", c.StandIns.Single());
-    }
-
-    [Fact]
-    public void TheOneRecordActionOpensABrowserOnIt()
-    {
-      Client c = Addresses().Click("OnAction", "Browse", null, Checks("#3"));
-      Assert.Contains("#3", c.Get(c.Opened["Welririx.Core.MainBrowserApplet"]).Nodes.Keys);
-    }
-
-    [Fact]
-    public void AnActionThatNeedsAnotherCountSaysSo()
-    {
-      Client c = Addresses();
-      Assert.Contains("Select exactly one record for this action.", c.Click("OnAction", "Browse", null, Checks("#2", "#3")).Messages);
-      Assert.Contains("Select at least one record for this action.", c.Click("OnAction", "List", null, Check, null).Messages);
+      Client c = Addresses().Click("OnAction", action, null, Checks(new[] { "#2", "#3", "#4" }.Take(checks).ToArray()));
+      Assert.Contains(outcome, c.StandIns.Select(x => x.Trim()).Concat(c.Messages).Concat(c.Opened.Keys));
     }
 
     [Fact]

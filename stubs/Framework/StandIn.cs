@@ -48,7 +48,7 @@ namespace Welririx.Stubs
       if (comp != null)
       {
         string text = comp.ToString();
-        return comp.GetType().Name + " #" + comp.PrimaryKey + (text == comp.GetType().ToString() ? "" : " " + text);
+        return comp.GetType().Name + " #" + comp.PrimaryKey + (string.IsNullOrEmpty(text) || text == comp.GetType().ToString() ? "" : " " + text);
       }
       return value.ToString();
     }
