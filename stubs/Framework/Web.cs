@@ -828,17 +828,25 @@ namespace Welririx.UI.Web.Controls
     internal override void Apply(Page page) { foreach (MapDrawer d in MapDrawer.FindAll<MapDrawer>(page)) d.DrawerId = _drawer; }
   }
 
-  public class CmdResetNode : ClientCommand
+  /// <summary>A command on one node of a tree.</summary>
+  public abstract class TreeNodeCommand : ClientCommand
   {
     private readonly string _tree, _node;
-    public CmdResetNode(string treeClientId, string nodeId) { _tree = treeClientId; _node = nodeId; }
+    protected TreeNodeCommand(string treeClientId, string nodeId) { _tree = treeClientId; _node = nodeId; }
+    internal abstract void Apply(TreeNodeWeb node);
 
     internal override void Apply(Page page)
     {
       TreeNodeWeb n = Find<Tree>(page, _tree).Find(_node);
       if (n != null)
-        n.Children.Clear();
+        Apply(n);
     }
+  }
+
+  public class CmdResetNode : TreeNodeCommand
+  {
+    public CmdResetNode(string treeClientId, string nodeId) : base(treeClientId, nodeId) { }
+    internal override void Apply(TreeNodeWeb node) { node.Children.Clear(); }
   }
 
   public class CmdAddTreeNode : ClientCommand
@@ -855,17 +863,10 @@ namespace Welririx.UI.Web.Controls
     }
   }
 
-  public class CmdNoMoreTreeNodes : ClientCommand
+  public class CmdNoMoreTreeNodes : TreeNodeCommand
   {
-    private readonly string _tree, _node;
-    public CmdNoMoreTreeNodes(string treeClientId, string nodeId) { _tree = treeClientId; _node = nodeId; }
-
-    internal override void Apply(Page page)
-    {
-      TreeNodeWeb n = Find<Tree>(page, _tree).Find(_node);
-      if (n != null)
-        n.MightHaveChildren = false;
-    }
+    public CmdNoMoreTreeNodes(string treeClientId, string nodeId) : base(treeClientId, nodeId) { }
+    internal override void Apply(TreeNodeWeb node) { node.MightHaveChildren = false; }
   }
 
   public class CmdTreeResetStateChangeList : ClientCommand
