@@ -45,10 +45,17 @@ start() {
   return 1
 }
 
+# Returns once the processes it ended have exited, so that their ports are free again.
 stop() {
-  [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
-  [ -f "$RUN/fastcgi.pid" ] && kill "$(cat "$RUN/fastcgi.pid")" 2>/dev/null || true
-  rm -f "$RUN/nginx.pid" "$RUN/fastcgi.pid"
+  local pid
+  for f in "$RUN/nginx.pid" "$RUN/fastcgi.pid"; do
+    [ -f "$f" ] || continue
+    pid=$(cat "$f")
+    kill "$pid" 2>/dev/null || true
+    for _ in $(seq 1 100); do kill -0 "$pid" 2>/dev/null || break; sleep 0.2; done
+    kill -9 "$pid" 2>/dev/null || true
+    rm -f "$f"
+  done
 }
 
 test() {

@@ -1737,7 +1737,7 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
         }
         _PreloadType = null;
       }
-      else
+      if (initial == null)
       {
         if (initial == null)
         {

@@ -40,6 +40,9 @@ namespace Welririx.Browser.Tests
         Assert.Equal("Accounts", c.Nodes["#2>Accounts"]);
         c.Click("OnTreeSelect", "", "#2>Accounts");
         Assert.Contains("class=\"noinfo\"", c.Html);
+        c.Launch(ParcelApp, 2);
+        Assert.Contains("<option value=\"Address\" selected>", c.Html);
+        Assert.Empty(c.Nodes);
       }
       finally
       {
@@ -100,9 +103,11 @@ namespace Welririx.Browser.Tests
       Assert.Contains("c_tpSearch_LastName", c.Html);
       Assert.DoesNotContain("cbExpAddr", c.Html);
       Assert.DoesNotContain("ebStatus", c.Html);
+      Assert.DoesNotContain("OnSelectFromMapDrawer", c.Html);
       Assert.Contains("class=\"noinfo\"", c.Html);
       Assert.Contains("Contact list", c.Html);
       Assert.DoesNotContain("Address list", c.Html);
+      Assert.DoesNotContain("ebStatus", Search(c).Html);
       c.Launch(App);
       Assert.Contains("<option value=\"Contact\" selected>", c.Html);
       c.Post("OnTypeChanged", "", null, null, TypeField(c), "Address");

@@ -82,6 +82,8 @@ namespace Welririx.Browser.Tests
       Client c = Addresses().Click("OnSelectFromMapDrawer", "", null, Checks("#3"));
       Assert.Equal(new[] { "treeRoot", "#3" }, c.Nodes.Keys.Where(k => !k.Contains(">")));
       Assert.Equal(12, c.Nodes.Keys.Count(k => k.StartsWith("#3>")));
+      c.Click("OnSelectFromMapDrawer", "", null, "__records", string.Join(",", Enumerable.Range(2, 7).Select(i => "Welririx.Property.Address#" + i)));
+      Assert.Equal(new[] { "#2", "#3", "#4", "#5", "#6" }, c.Nodes.Keys.Where(k => k.StartsWith("#") && !k.Contains(">")).OrderBy(k => k));
       c.Click("OnSelectFromMapDrawer", "", null, "__records", "Welririx.Property.Parcel#2, Welririx.Property.Parcel#3");
       Assert.Equal("Parcels", c.Nodes["treeRoot"]);
       Assert.Equal(new[] { "#2", "#3" }, c.Nodes.Keys.Where(k => k.StartsWith("#")).OrderBy(k => k));
@@ -92,7 +94,7 @@ namespace Welririx.Browser.Tests
     {
       Client c = Addresses().Click("OnSelectFromMapDrawer", "", null, "__records", "Welririx.Property.Address#2, Welririx.Property.Parcel#2");
       Assert.Contains("The list of components contains components of different types.", c.Messages);
-      c.Click("OnSelectFromMapDrawer", "", null, "__records", "Welririx.Resources.ContactIdentity#2");
+      c = Addresses().Click("OnSelectFromMapDrawer", "", null, "__records", "Welririx.Resources.ContactIdentity#2");
       Assert.Contains("Object type Welririx.Resources.ContactIdentity is not supported by the Browser", c.Messages);
     }
 

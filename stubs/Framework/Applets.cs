@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -30,8 +31,8 @@ namespace Welririx.Core
     public object[] Args;
     public readonly List<VisualDelegate> Children = new List<VisualDelegate>();
     public readonly Hashtable State = new Hashtable();
-    public readonly Dictionary<string, string> CompMonikers = new Dictionary<string, string>();
-    public readonly Hashtable CompObjects = new Hashtable();
+    /// <summary>CompList in its order: a moniker string (created anew each request) or the component.</summary>
+    public readonly OrderedDictionary Comps = new OrderedDictionary();
     public readonly Dictionary<string, string> Views = new Dictionary<string, string>();
   }
 
@@ -79,7 +80,7 @@ namespace Welririx.Core
   /// <summary>The components an applet works on, by id.</summary>
   public class ComponentList : IEnumerable
   {
-    private readonly Hashtable _items = new Hashtable();
+    private readonly OrderedDictionary _items = new OrderedDictionary();
     private readonly AppletRecord _record;
 
     public ComponentList() { }
@@ -87,24 +88,22 @@ namespace Welririx.Core
     internal ComponentList(AppletRecord record)
     {
       _record = record;
-      foreach (KeyValuePair<string, string> e in record.CompMonikers)
-        _items[e.Key] = ComponentFactory.Create(e.Value, StandInUser.Current);
-      foreach (DictionaryEntry e in record.CompObjects)
-        _items[e.Key] = e.Value;
+      foreach (DictionaryEntry e in record.Comps)
+        _items[e.Key] = e.Value is string ? ComponentFactory.Create((string)e.Value, StandInUser.Current) : e.Value;
     }
 
     public void Add(string moniker, string id)
     {
       _items[id] = ComponentFactory.Create(moniker, StandInUser.Current);
       if (_record != null)
-        _record.CompMonikers[id] = moniker;
+        _record.Comps[id] = moniker;
     }
 
     public void Add(IComponent component, string id)
     {
       _items[id] = component;
       if (_record != null)
-        _record.CompObjects[id] = component;
+        _record.Comps[id] = component;
     }
 
     public IComponent GetByID(string id) { return _items[id] as IComponent; }
@@ -114,10 +113,7 @@ namespace Welririx.Core
     {
       _items.Remove(id);
       if (_record != null)
-      {
-        _record.CompMonikers.Remove(id);
-        _record.CompObjects.Remove(id);
-      }
+        _record.Comps.Remove(id);
     }
 
     public int Count { get { return _items.Count; } }

@@ -328,8 +328,13 @@ namespace Welririx.UI.Web.Controls
 
     public void WriteValue(object value) { Text = Convert.ToString(value); }
 
+    /// <summary>Kept between requests, as view state is off.</summary>
+    public override bool Visible { get { return base.Visible; } set { base.Visible = value; Bag["visible"] = value; } }
+
     protected override void Render(HtmlTextWriter w)
     {
+      if (!(Bag["visible"] as bool? ?? true))
+        return;
       w.Write("<label class=\"editbox\">{0} <input type=\"text\" name=\"{1}\" id=\"{1}\" value=\"{2}\"/></label>", Html.E(Caption ?? ID), Html.A(ClientID), Html.A(Text));
     }
 
@@ -736,6 +741,17 @@ namespace Welririx.UI.Web.Controls
     };
 
     internal string DrawerId { get { return Bag["drawer"] as string; } set { Bag["drawer"] = value; } }
+    internal string ButtonId { get { return Bag["button"] as string; } set { Bag["button"] = value; } }
+
+    /// <summary>The drawer offers its tools while the browser has set its id and its button is enabled.</summary>
+    private bool On
+    {
+      get
+      {
+        Button button = ButtonId == null ? null : WPage.FindByClientId(ButtonId) as Button;
+        return DrawerId != null && (button == null || !button.Disabled);
+      }
+    }
 
     /// <summary>
     /// The records checked in the tree, loaded by the drawer's component moniker; the "__records"
@@ -744,7 +760,7 @@ namespace Welririx.UI.Web.Controls
     internal static ComponentList Selection(Page page)
     {
       ComponentList list = new ComponentList();
-      MapDrawer drawer = FindAll<MapDrawer>(page).FirstOrDefault(d => d.DrawerId != null);
+      MapDrawer drawer = FindAll<MapDrawer>(page).FirstOrDefault(d => d.On);
       string typed = page.Request.Form["__records"];
       IEnumerable<string> refs = !string.IsNullOrEmpty(typed)
         ? typed.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim())
@@ -776,7 +792,7 @@ namespace Welririx.UI.Web.Controls
     protected override void Render(HtmlTextWriter w)
     {
       Tag(w, "div", "mapdrawer");
-      if (DrawerId != null)
+      if (On)
       {
         w.Write("<label>Other records <input type=\"text\" name=\"__records\" id=\"__records\"/></label>");
         foreach (string tool in _tools)
@@ -823,9 +839,17 @@ namespace Welririx.UI.Web.Controls
 
   public class CmdSetMapDrawerID : ClientCommand
   {
-    private readonly string _drawer;
-    public CmdSetMapDrawerID(string buttonId, string mapDrawerId, bool b, IUser user) { _drawer = mapDrawerId; }
-    internal override void Apply(Page page) { foreach (MapDrawer d in MapDrawer.FindAll<MapDrawer>(page)) d.DrawerId = _drawer; }
+    private readonly string _button, _drawer;
+    public CmdSetMapDrawerID(string buttonId, string mapDrawerId, bool b, IUser user) { _button = buttonId; _drawer = mapDrawerId; }
+
+    internal override void Apply(Page page)
+    {
+      foreach (MapDrawer d in MapDrawer.FindAll<MapDrawer>(page))
+      {
+        d.DrawerId = _drawer;
+        d.ButtonId = _button;
+      }
+    }
   }
 
   /// <summary>A command on one node of a tree.</summary>
