@@ -30,12 +30,9 @@ namespace Welririx.Browser.Tests
     [Fact]
     public void OnlyAccessibleTypesAreListedAndInaccessibleSubnodesShowTheirBareText()
     {
-      const int port = 18281;
-      SiteFixture.Run("start", port, "1001");
-      try
+      SiteFixture.WithSite(18281, "1001", c =>
       {
-        Client c = new Client(port).Launch(App);
-        Assert.Single(System.Text.RegularExpressions.Regex.Matches(c.Html, "<option ").Cast<System.Text.RegularExpressions.Match>());
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(c.Launch(App).Html, "<option ").Cast<System.Text.RegularExpressions.Match>());
         c.Launch(AddressApp, 2);
         Assert.Equal("Accounts", c.Nodes["#2>Accounts"]);
         c.Click("OnTreeSelect", "", "#2>Accounts");
@@ -43,30 +40,20 @@ namespace Welririx.Browser.Tests
         c.Launch(ParcelApp, 2);
         Assert.Contains("<option value=\"Address\" selected>", c.Html);
         Assert.Empty(c.Nodes);
-      }
-      finally
-      {
-        SiteFixture.Run("stop", port);
-      }
+      });
     }
 
     [Fact]
     public void WithoutAccessToAnyTypeTheNoPermissionLabelShowsAndSearchAndMapAreDisabled()
     {
-      const int port = 18381;
-      SiteFixture.Run("start", port, "");
-      try
+      SiteFixture.WithSite(18381, "", c =>
       {
-        Client c = new Client(port).Launch(App);
+        c.Launch(App);
         Assert.Contains("_lbNoPermission", c.Html);
         Assert.DoesNotContain("<select", c.Html);
         Assert.Contains("id=\"load\" class=\"button disabled\"", c.Html);
         Assert.Contains("id=\"_btMapDrawer\" class=\"button disabled\"", c.Html);
-      }
-      finally
-      {
-        SiteFixture.Run("stop", port);
-      }
+      });
     }
 
     [Theory]

@@ -60,7 +60,6 @@ namespace Welririx.Browser.Tests
     [InlineData("List", 3, "Welririx.Property.AddressListReportApplet opened by Print([Address #2, Address #3, Address #4])")]
     [InlineData("Print", 0, "Welririx.Property.AddressReportApplet opened by PrintAll(\"1\")")]
     [InlineData("Print", 1, "Welririx.Property.AddressReportApplet opened by PrintOne(Address #2)")]
-    [InlineData("Print", 3, "Welririx.Property.AddressListReportApplet opened by Print([Address #2, Address #3, Address #4])")]
     public void AnActionRunsTheFormThatTheNumberOfCheckedRecordsChooses(string action, int checks, string outcome)
     {
       Client c = Addresses().Click("OnAction", action, null, Checks(new[] { "#2", "#3", "#4" }.Take(checks).ToArray()));

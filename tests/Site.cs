@@ -45,6 +45,20 @@ namespace Welririx.Browser.Tests
           throw new InvalidOperationException("site.sh start failed");
       }
     }
+
+    /// <summary>Runs a try on a site of its own, started with only these access ids, and stops it.</summary>
+    public static void WithSite(int port, string grantedIds, Action<Client> test)
+    {
+      Run("start", port, grantedIds);
+      try
+      {
+        test(new Client(port));
+      }
+      finally
+      {
+        Run("stop", port);
+      }
+    }
   }
 
   [CollectionDefinition("site")]

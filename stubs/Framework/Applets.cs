@@ -42,12 +42,10 @@ namespace Welririx.Core
     {
       AppletID = appletId;
       Moniker = moniker;
-      ContainerClientId = containerClientId;
     }
 
     public string AppletID { get; private set; }
     public string Moniker { get; private set; }
-    public string ContainerClientId { get; private set; }
   }
 
   public class VisualContext
@@ -56,13 +54,11 @@ namespace Welririx.Core
     {
       Page = page;
       AppletID = appletId;
-      Moniker = moniker;
       Data = data;
     }
 
     public Page Page { get; private set; }
     public string AppletID { get; private set; }
-    public string Moniker { get; private set; }
     public object Data { get; private set; }
 
     /// <summary>The values of the page's input controls, keyed by client id.</summary>
@@ -116,17 +112,12 @@ namespace Welririx.Core
         _record.Comps.Remove(id);
     }
 
-    public int Count { get { return _items.Count; } }
     public IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
   }
 
-  /// <summary>
-  /// The applets of one request: the session's records, the live instances and the page.
-  /// Outside a web request (tests) the records live in a static table.
-  /// </summary>
+  /// <summary>The applets of one request: the session's records, the live instances and the page.</summary>
   public class AppletHost
   {
-    private static readonly Hashtable _offline = new Hashtable();
     private readonly Dictionary<string, VisualApplet> _live = new Dictionary<string, VisualApplet>();
     public readonly List<VisualApplet> Opened = new List<VisualApplet>();
     public readonly List<string> Messages = new List<string>();
@@ -137,23 +128,18 @@ namespace Welririx.Core
       get
       {
         HttpContext ctx = HttpContext.Current;
-        if (ctx == null)
-          return _offlineHost ?? (_offlineHost = new AppletHost());
         AppletHost host = ctx.Items["Welririx.Host"] as AppletHost;
         if (host == null)
           ctx.Items["Welririx.Host"] = host = new AppletHost();
         return host;
       }
     }
-    [ThreadStatic] private static AppletHost _offlineHost;
 
     private static IDictionary Records
     {
       get
       {
         HttpContext ctx = HttpContext.Current;
-        if (ctx == null || ctx.Session == null)
-          return _offline;
         IDictionary records = ctx.Session["Welririx.Applets"] as IDictionary;
         if (records == null)
           ctx.Session["Welririx.Applets"] = records = new Hashtable();
@@ -321,9 +307,7 @@ namespace Welririx.Core
     /// <summary>Reads a resource string of the site (Strings.resx at the application root).</summary>
     public static string LoadString(string id)
     {
-      string path = HttpContext.Current != null
-        ? HttpContext.Current.Server.MapPath("~/Strings.resx")
-        : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Strings.resx");
+      string path = HttpContext.Current.Server.MapPath("~/Strings.resx");
       if (!File.Exists(path))
         return id;
       XmlDocument doc = new XmlDocument();
@@ -344,7 +328,6 @@ namespace Welririx.Core
     public string Moniker { get { return Record.Moniker; } }
 
     protected virtual string PageUrl { get { return null; } }
-    internal string ViewUrl { get { return PageUrl; } }
     protected string PagePath { get { return "~"; } }
     protected Page Page { get { return Host.Page; } }
     protected VisualContext VContext { get { return new VisualContext(null, Page, null, AppletID, Moniker, null); } }
@@ -414,7 +397,6 @@ namespace Welririx.Core
     }
 
     protected IComponent NewComponent(string moniker) { return ComponentFactory.Create(moniker, CurrentUser); }
-    protected IComponent NewComponent(string moniker, IUser user) { return ComponentFactory.Create(moniker, user); }
     protected T NewComponent<T>() { return ComponentFactory.Create<T>(CurrentUser); }
 
     /// <summary>The applet asks to be shown as the current page.</summary>

@@ -228,7 +228,6 @@ namespace Welririx.Core.Business
       return Result.Success;
     }
 
-    protected int Filter(string n) { object v; return _filter.TryGetValue(n, out v) && v != null ? Convert.ToInt32(v) : 0; }
     protected void Filter(string n, object v) { SetProperty(n, v).Assert(); }
 
     public virtual Result Load()
@@ -452,14 +451,10 @@ namespace Welririx.Core.Business
       bool isNull = v == null || (v is string && ((string)v).Length == 0);
       if (op == ComparisonOperator.Null)
         return isNull;
-      if (op == ComparisonOperator.NotNull)
-        return !isNull;
       if (v == null || x == null || x is DBNull)
         return false;
       if (op == ComparisonOperator.Like)
         return Text(v).IndexOf(Text(x).Trim('%', '*'), StringComparison.OrdinalIgnoreCase) >= 0;
-      if (op == ComparisonOperator.EqualsNoCase)
-        return string.Equals(Text(v), Text(x), StringComparison.OrdinalIgnoreCase);
       int cmp;
       try
       {
@@ -475,9 +470,6 @@ namespace Welririx.Core.Business
         case ComparisonOperator.Equal: return cmp == 0;
         case ComparisonOperator.NE: return cmp != 0;
         case ComparisonOperator.GreaterThan: return cmp > 0;
-        case ComparisonOperator.LessThan: return cmp < 0;
-        case ComparisonOperator.GreaterThanOrEqual: return cmp >= 0;
-        case ComparisonOperator.LessThanOrEqual: return cmp <= 0;
       }
       throw new NotSupportedException(op.ToString());
     }

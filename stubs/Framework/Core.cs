@@ -9,7 +9,7 @@ using Welririx.Core.User;
 
 namespace Welririx.Core
 {
-  public enum ResultSeverity { Success, Information, Warning, Failure, Error, Exception }
+  public enum ResultSeverity { Success, Information, Failure, Error, Exception }
 
   /// <summary>Outcome of a framework call. Combined with +: the worst result wins.</summary>
   [Serializable]
@@ -62,8 +62,7 @@ namespace Welririx.Core
 
   public class ResultException : Exception
   {
-    public ResultException(Result result) : base(result.ToString()) { Result = result; }
-    public Result Result { get; private set; }
+    public ResultException(Result result) : base(result.ToString()) { }
   }
 
   /// <summary>Reads the named configuration sections of the application.</summary>
@@ -116,7 +115,7 @@ namespace Welririx.Core.User
   public class UserPreferences
   {
     public string BrowserType { get; set; }
-    public bool OpenNewWindows { get; set; }
+    public bool OpenNewWindows { get { return false; } }
     public void Save() { }
   }
 
@@ -137,15 +136,13 @@ namespace Welririx.Core.User
       _preferences = preferences ?? new UserPreferences();
     }
 
-    /// <summary>The user of the current request (session preferences), or a fresh one outside a request.</summary>
+    /// <summary>The user of the current request, with the session's preferences.</summary>
     public static IUser Current
     {
       get
       {
         string granted = Environment.GetEnvironmentVariable("WELRIRIX_GRANTED_ACCESS_IDS") ?? ConfigurationManager.AppSettings["GrantedAccessIds"];
         HttpContext ctx = HttpContext.Current;
-        if (ctx == null || ctx.Session == null)
-          return new StandInUser(granted, null);
         UserPreferences prefs = ctx.Session["Welririx.Preferences"] as UserPreferences;
         if (prefs == null)
           ctx.Session["Welririx.Preferences"] = prefs = new UserPreferences();

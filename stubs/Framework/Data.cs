@@ -6,7 +6,7 @@ using System.Data;
 
 namespace Welririx.Core.Data
 {
-  public enum ComparisonOperator { Equal, NE, GreaterThan, LessThan, GreaterThanOrEqual, LessThanOrEqual, Null, NotNull, EqualsNoCase, Like }
+  public enum ComparisonOperator { Equal, NE, GreaterThan, Null, Like }
 
   /// <summary>How operatives are joined; the three spellings of each are the same value.</summary>
   public enum Concatinator { None = 0, AND = 1, OR = 2, And = AND, Or = OR, and = AND, or = OR }
@@ -20,7 +20,6 @@ namespace Welririx.Core.Data
   {
     public IDOperativeByCommonID(string family, string propertyPath)
     {
-      Family = family;
       PropertyPath = propertyPath;
     }
 
@@ -37,16 +36,10 @@ namespace Welririx.Core.Data
       IsCondition = true;
     }
 
-    public string Family { get; private set; }
     public string PropertyPath { get; private set; }
     public ComparisonOperator Operator { get; private set; }
     public object Value { get; private set; }
     public bool IsCondition { get; private set; }
-
-    public override string ToString()
-    {
-      return IsCondition ? PropertyPath + " " + Operator + " " + Value : PropertyPath;
-    }
   }
 
   /// <summary>Operatives in brackets: inner joins them, outer joins the nest to what follows it (None: AND).</summary>
@@ -68,9 +61,7 @@ namespace Welririx.Core.Data
   {
     private readonly List<DBOperative> _items = new List<DBOperative>();
 
-    public bool IsDistinctSelection { get; set; }
-    public int Count { get { return _items.Count; } }
-    public DBOperative this[int index] { get { return _items[index]; } }
+    public bool IsDistinctSelection { set { } }
 
     public void Add(DBOperative operative)
     {
@@ -114,8 +105,6 @@ namespace Welririx.Core.Data.Paging
     }
 
     public DataTable Table { get; private set; }
-    public int Count { get { return Table.Rows.Count; } }
-    public DataRow this[int index] { get { return Table.Rows[index]; } }
 
     public IEnumerator GetEnumerator()
     {

@@ -370,12 +370,10 @@ namespace Welririx.UI.Web.Controls
     {
       Text = text;
       Value = value;
-      IconUrl = iconUrl;
     }
 
     public string Text { get; private set; }
     public string Value { get; private set; }
-    public string IconUrl { get; private set; }
   }
 
   public class DropDownBox : WebControlBase, IValueControl
@@ -434,7 +432,7 @@ namespace Welririx.UI.Web.Controls
 
     public string NodeId { get; set; }
     public string DisplayText { get; set; }
-    public string IconUrl { get; set; }
+    public string IconUrl { set { } }
     public bool MightHaveChildren { get; set; }
     public bool IsSortedByText { get; set; }
     public bool HasCheckBox { get; set; }
@@ -550,7 +548,6 @@ namespace Welririx.UI.Web.Controls
   {
     public string Field { get; set; }
     public string Header { get; set; }
-    protected override void Render(HtmlTextWriter w) { }
   }
 
   /// <summary>

@@ -19,7 +19,7 @@ namespace Welririx.AssetManagement
 
   public interface IAssetCollection : IComponentCollection
   {
-    int Address { get; set; }
+    int Address { set; }
   }
 
   public class Asset : Component, IAsset, ISimpleAsset, IBaseAsset
@@ -29,6 +29,6 @@ namespace Welririx.AssetManagement
 
   public class AssetCollection : ComponentCollection, IAssetCollection
   {
-    public int Address { get { return Filter("Address"); } set { Filter("Address", value); } }
+    public int Address { set { Filter("Address", value); } }
   }
 }

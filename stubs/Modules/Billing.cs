@@ -32,8 +32,8 @@ namespace Welririx.Billing
 
   public interface IAccountCollection : IComponentCollection
   {
-    int Address { get; set; }
-    int Parcel { get; set; }
+    int Address { set; }
+    int Parcel { set; }
   }
 
   public interface IAccountContactCollection : IComponentCollection
@@ -42,12 +42,12 @@ namespace Welririx.Billing
 
   public interface IResponsiblePartyLogCollection : IComponentCollection
   {
-    int Identity { get; set; }
+    int Identity { set; }
   }
 
   public interface IAddressServiceCollection : IComponentCollection
   {
-    int Address { get; set; }
+    int Address { set; }
     Result LoadAddressServices();
   }
 
@@ -78,8 +78,8 @@ namespace Welririx.Billing
 
   public class AccountCollection : ComponentCollection, IAccountCollection
   {
-    public int Address { get { return Filter("Address"); } set { Filter("Address", value); } }
-    public int Parcel { get { return Filter("Parcel"); } set { Filter("Parcel", value); } }
+    public int Address { set { Filter("Address", value); } }
+    public int Parcel { set { Filter("Parcel", value); } }
   }
 
   public class AccountContactCollection : ComponentCollection, IAccountContactCollection
@@ -88,12 +88,12 @@ namespace Welririx.Billing
 
   public class ResponsiblePartyLogCollection : ComponentCollection, IResponsiblePartyLogCollection
   {
-    public int Identity { get { return Filter("Identity"); } set { Filter("Identity", value); } }
+    public int Identity { set { Filter("Identity", value); } }
   }
 
   public class AddressServiceCollection : ComponentCollection, IAddressServiceCollection
   {
-    public int Address { get { return Filter("Address"); } set { Filter("Address", value); } }
+    public int Address { set { Filter("Address", value); } }
 
     public Result LoadAddressServices()
     {

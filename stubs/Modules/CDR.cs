@@ -24,15 +24,12 @@ namespace Welririx.CDR
 
   public interface IApplication : IComponent
   {
-    int ApplicationKey { get; }
-    string ApplicationNumber { get; }
     CDRProductFamily CDRProductFamily { get; }
   }
 
   public interface IProcessState : IComponent
   {
     string Code { get; }
-    string Description { get; }
   }
 
   /// <summary>What every CDR record has: its base application record and its milestone.</summary>
@@ -44,15 +41,12 @@ namespace Welririx.CDR
 
   public class Application : Component, IApplication
   {
-    public int ApplicationKey { get { return Int("ApplicationKey"); } }
-    public string ApplicationNumber { get { return Str("ApplicationNumber"); } }
     public CDRProductFamily CDRProductFamily { get { return (CDRProductFamily)G("CDRProductFamily"); } }
   }
 
   public class ProcessState : Component, IProcessState
   {
     public string Code { get { return Str("Code"); } }
-    public string Description { get { return Str("Description"); } }
   }
 
   /// <summary>Base of the CDR records. Address, Parcel and Property are never null: key 1 is the "none" record.</summary>
@@ -78,19 +72,6 @@ namespace Welririx.CDR.Building
     DateTime? ApplicationDateTime { get; }
     DateTime? PermitIssuedDateTime { get; }
   }
-
-  public class BuildingApplication : CdrRecord, IBuildingApplication
-  {
-    public int BuildingApplicationKey { get { return Int("BuildingApplicationKey"); } }
-    public string ApplicationName { get { return Str("ApplicationName"); } }
-    public string BuildingApplicationStatus { get { return Str("BuildingApplicationStatus"); } }
-    public DateTime? ApplicationDateTime { get { return Date("ApplicationDateTime"); } }
-    public DateTime? PermitIssuedDateTime { get { return Date("PermitIssuedDateTime"); } }
-  }
-
-  public class BuildingApplicationCollection : ComponentCollection
-  {
-  }
 }
 
 namespace Welririx.CDR.Use
@@ -103,19 +84,6 @@ namespace Welririx.CDR.Use
     DateTime? ApplicationDateTime { get; }
     DateTime? PermitIssuedDateTime { get; }
   }
-
-  public class UseApplication : CdrRecord, IUseApplication
-  {
-    public int UseApplicationKey { get { return Int("UseApplicationKey"); } }
-    public string ApplicationName { get { return Str("ApplicationName"); } }
-    public string UseApplicationStatus { get { return Str("UseApplicationStatus"); } }
-    public DateTime? ApplicationDateTime { get { return Date("ApplicationDateTime"); } }
-    public DateTime? PermitIssuedDateTime { get { return Date("PermitIssuedDateTime"); } }
-  }
-
-  public class UseApplicationCollection : ComponentCollection
-  {
-  }
 }
 
 namespace Welririx.CDR.Planning
@@ -126,18 +94,6 @@ namespace Welririx.CDR.Planning
     string PlanApplicationStatus { get; }
     DateTime? ApplicationDateTime { get; }
     DateTime? ApprovedDateTime { get; }
-  }
-
-  public class PlanningApplication : CdrRecord, IPlanningApplication
-  {
-    public int PlanningApplicationKey { get { return Int("PlanningApplicationKey"); } }
-    public string PlanApplicationStatus { get { return Str("PlanApplicationStatus"); } }
-    public DateTime? ApplicationDateTime { get { return Date("ApplicationDateTime"); } }
-    public DateTime? ApprovedDateTime { get { return Date("ApprovedDateTime"); } }
-  }
-
-  public class PlanningApplicationCollection : ComponentCollection
-  {
   }
 }
 
@@ -150,19 +106,6 @@ namespace Welririx.CDR.Project
     string ProjectApplicationStatus { get; }
     DateTime? ApplicationDateTime { get; }
     DateTime? ApprovedDateTime { get; }
-  }
-
-  public class ProjectApplication : CdrRecord, IProjectApplication
-  {
-    public int ProjectApplicationKey { get { return Int("ProjectApplicationKey"); } }
-    public string ProjectPhaseName { get { return Str("ProjectPhaseName"); } }
-    public string ProjectApplicationStatus { get { return Str("ProjectApplicationStatus"); } }
-    public DateTime? ApplicationDateTime { get { return Date("ApplicationDateTime"); } }
-    public DateTime? ApprovedDateTime { get { return Date("ApprovedDateTime"); } }
-  }
-
-  public class ProjectApplicationCollection : ComponentCollection
-  {
   }
 }
 
@@ -261,15 +204,5 @@ namespace Welririx.CDR.TradeLicense
   {
     int TradeLicenseKey { get; }
     string TradeStatus { get; }
-  }
-
-  public class TradeLicense : CdrRecord, ITradeLicense
-  {
-    public int TradeLicenseKey { get { return Int("TradeLicenseKey"); } }
-    public string TradeStatus { get { return Str("TradeStatus"); } }
-  }
-
-  public class TradeLicenseCollection : ComponentCollection
-  {
   }
 }

@@ -10,8 +10,8 @@ namespace Welririx.CRM
 
   public interface IServiceRequestCollection : IComponentCollection
   {
-    int Address { get; set; }
-    int Parcel { get; set; }
+    int Address { set; }
+    int Parcel { set; }
   }
 
   public class ServiceRequest : Component, IServiceRequest
@@ -21,7 +21,7 @@ namespace Welririx.CRM
 
   public class ServiceRequestCollection : ComponentCollection, IServiceRequestCollection
   {
-    public int Address { get { return Filter("Address"); } set { Filter("Address", value); } }
-    public int Parcel { get { return Filter("Parcel"); } set { Filter("Parcel", value); } }
+    public int Address { set { Filter("Address", value); } }
+    public int Parcel { set { Filter("Parcel", value); } }
   }
 }

@@ -23,26 +23,22 @@ namespace Welririx.Property
   public interface IAddressContactLink : IComponent
   {
     IAddress Address { get; }
-    IContact Contact { get; }
     bool IsCurrentOwnerOrOccupant { get; }
   }
 
   public interface IParcelContactLink : IComponent
   {
     IParcel ParcelKey { get; }
-    IContact ContactKey { get; }
     bool IsCurrentContact { get; }
   }
 
   public interface IProperty_Parcel : IComponent
   {
     IParcel ParcelKey { get; }
-    IPropertyInformation PropertyKey { get; }
   }
 
   public interface IAddressRelationship : IComponent
   {
-    int AddressRelationshipKey { get; }
     IAddress Source { get; }
     IAddress Destination { get; }
     IRelationshipType SourceRelationship { get; }
@@ -53,47 +49,47 @@ namespace Welririx.Property
 
   public interface IAddressContactLinkCollection : IComponentCollection
   {
-    int Address { get; set; }
+    int Address { set; }
   }
 
   public interface IAddressParcelLinkCollection : IComponentCollection
   {
-    int Address { get; set; }
-    int Parcel { get; set; }
+    int Address { set; }
+    int Parcel { set; }
   }
 
   public interface IPropertyAddressLinkCollection : IComponentCollection
   {
-    int AddressKey { get; set; }
-    int PropertyKey { get; set; }
+    int AddressKey { set; }
+    int PropertyKey { set; }
   }
 
   public interface IPropertyInformationContactCollection : IComponentCollection
   {
-    int PropertyKey { get; set; }
+    int PropertyKey { set; }
   }
 
   public interface IParcelContactLinkCollection : IComponentCollection
   {
-    int ParcelKey { get; set; }
+    int ParcelKey { set; }
   }
 
   public interface IProperty_ParcelCollection : IComponentCollection
   {
-    int ParcelKey { get; set; }
-    int PropertyKey { get; set; }
+    int ParcelKey { set; }
+    int PropertyKey { set; }
   }
 
   public interface IParcelHierarchyCollection : IComponentCollection
   {
-    int ParentParcel { get; set; }
-    int ChildParcel { get; set; }
+    int ParentParcel { set; }
+    int ChildParcel { set; }
   }
 
   public interface IPropertyHierarchyCollection : IComponentCollection
   {
-    int ParentProperty { get; set; }
-    int ChildProperty { get; set; }
+    int ParentProperty { set; }
+    int ChildProperty { set; }
   }
 
   public interface IAddressRelationshipCollection : IComponentCollection
@@ -123,26 +119,22 @@ namespace Welririx.Property
   public class AddressContactLink : Component, IAddressContactLink
   {
     public IAddress Address { get { return (IAddress)G("Address"); } }
-    public IContact Contact { get { return (IContact)G("Contact"); } }
     public bool IsCurrentOwnerOrOccupant { get { return Bool("IsCurrentOwnerOrOccupant"); } }
   }
 
   public class ParcelContactLink : Component, IParcelContactLink
   {
     public IParcel ParcelKey { get { return (IParcel)G("ParcelKey"); } }
-    public IContact ContactKey { get { return (IContact)G("ContactKey"); } }
     public bool IsCurrentContact { get { return Bool("IsCurrentContact"); } }
   }
 
   public class Property_Parcel : Component, IProperty_Parcel
   {
     public IParcel ParcelKey { get { return (IParcel)G("ParcelKey"); } }
-    public IPropertyInformation PropertyKey { get { return (IPropertyInformation)G("PropertyKey"); } }
   }
 
   public class AddressRelationship : Component, IAddressRelationship
   {
-    public int AddressRelationshipKey { get { return Int("AddressRelationshipKey"); } }
     public IAddress Source { get { return (IAddress)G("Source"); } }
     public IAddress Destination { get { return (IAddress)G("Destination"); } }
     public IRelationshipType SourceRelationship { get { return (IRelationshipType)G("SourceRelationship"); } }
@@ -159,53 +151,49 @@ namespace Welririx.Property
   {
   }
 
-  public class PropertyInformationCollection : ComponentCollection
-  {
-  }
-
   public class AddressContactLinkCollection : ComponentCollection, IAddressContactLinkCollection
   {
-    public int Address { get { return Filter("Address"); } set { Filter("Address", value); } }
+    public int Address { set { Filter("Address", value); } }
   }
 
   public class AddressParcelLinkCollection : ComponentCollection, IAddressParcelLinkCollection
   {
-    public int Address { get { return Filter("Address"); } set { Filter("Address", value); } }
-    public int Parcel { get { return Filter("Parcel"); } set { Filter("Parcel", value); } }
+    public int Address { set { Filter("Address", value); } }
+    public int Parcel { set { Filter("Parcel", value); } }
   }
 
   public class PropertyAddressLinkCollection : ComponentCollection, IPropertyAddressLinkCollection
   {
-    public int AddressKey { get { return Filter("AddressKey"); } set { Filter("AddressKey", value); } }
-    public int PropertyKey { get { return Filter("PropertyKey"); } set { Filter("PropertyKey", value); } }
+    public int AddressKey { set { Filter("AddressKey", value); } }
+    public int PropertyKey { set { Filter("PropertyKey", value); } }
   }
 
   public class PropertyInformationContactCollection : ComponentCollection, IPropertyInformationContactCollection
   {
-    public int PropertyKey { get { return Filter("PropertyKey"); } set { Filter("PropertyKey", value); } }
+    public int PropertyKey { set { Filter("PropertyKey", value); } }
   }
 
   public class ParcelContactLinkCollection : ComponentCollection, IParcelContactLinkCollection
   {
-    public int ParcelKey { get { return Filter("ParcelKey"); } set { Filter("ParcelKey", value); } }
+    public int ParcelKey { set { Filter("ParcelKey", value); } }
   }
 
   public class Property_ParcelCollection : ComponentCollection, IProperty_ParcelCollection
   {
-    public int ParcelKey { get { return Filter("ParcelKey"); } set { Filter("ParcelKey", value); } }
-    public int PropertyKey { get { return Filter("PropertyKey"); } set { Filter("PropertyKey", value); } }
+    public int ParcelKey { set { Filter("ParcelKey", value); } }
+    public int PropertyKey { set { Filter("PropertyKey", value); } }
   }
 
   public class ParcelHierarchyCollection : ComponentCollection, IParcelHierarchyCollection
   {
-    public int ParentParcel { get { return Filter("ParentParcel"); } set { Filter("ParentParcel", value); } }
-    public int ChildParcel { get { return Filter("ChildParcel"); } set { Filter("ChildParcel", value); } }
+    public int ParentParcel { set { Filter("ParentParcel", value); } }
+    public int ChildParcel { set { Filter("ChildParcel", value); } }
   }
 
   public class PropertyHierarchyCollection : ComponentCollection, IPropertyHierarchyCollection
   {
-    public int ParentProperty { get { return Filter("ParentProperty"); } set { Filter("ParentProperty", value); } }
-    public int ChildProperty { get { return Filter("ChildProperty"); } set { Filter("ChildProperty", value); } }
+    public int ParentProperty { set { Filter("ParentProperty", value); } }
+    public int ChildProperty { set { Filter("ChildProperty", value); } }
   }
 
   public class AddressRelationshipCollection : ComponentCollection, IAddressRelationshipCollection

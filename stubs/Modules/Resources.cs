@@ -20,8 +20,6 @@ namespace Welririx.Resources
     string LastName { get; }
     string FirstName { get; }
     string MiddleName { get; }
-    string OrganizationName { get; }
-    bool IsOrganization { get; }
     IContactIdentity PrimaryDuplicate { get; }
     IContactIdentity UltimatePrimaryDuplicate { get; }
     ICollection ExplicitDuplicates { get; }
@@ -30,7 +28,7 @@ namespace Welririx.Resources
 
   public interface IContact : IComponent
   {
-    int ContactKey { get; set; }
+    int ContactKey { set; }
     IContactIdentity Identity { get; }
   }
 
@@ -47,7 +45,6 @@ namespace Welririx.Resources
 
   public interface IContractorsLicense : IComponent
   {
-    int ContractorsLicenseKey { get; set; }
   }
 
   public interface IIdentityRelationshipCollection : IComponentCollection
@@ -64,7 +61,7 @@ namespace Welririx.Resources
 
   public interface IContractorsLicenseCollection : IComponentCollection
   {
-    int Identity { get; set; }
+    int Identity { set; }
   }
 
   public class RelationshipType : Component, IRelationshipType
@@ -79,8 +76,6 @@ namespace Welririx.Resources
     public string LastName { get { return Str("LastName"); } }
     public string FirstName { get { return Str("FirstName"); } }
     public string MiddleName { get { return Str("MiddleName"); } }
-    public string OrganizationName { get { return Str("OrganizationName"); } }
-    public bool IsOrganization { get { return Bool("IsOrganization"); } }
     public IContactIdentity PrimaryDuplicate { get { return (IContactIdentity)G("PrimaryDuplicate"); } }
 
     /// <summary>The end of the PrimaryDuplicate chain; an identity without one is its own.</summary>
@@ -118,7 +113,7 @@ namespace Welririx.Resources
 
   public class Contact : Component, IContact
   {
-    public int ContactKey { get { return Int("ContactKey"); } set { Put("ContactKey", value); } }
+    public int ContactKey { set { Put("ContactKey", value); } }
     public IContactIdentity Identity { get { return (IContactIdentity)G("Identity"); } }
   }
 
@@ -135,14 +130,9 @@ namespace Welririx.Resources
 
   public class ContractorsLicense : Component, IContractorsLicense
   {
-    public int ContractorsLicenseKey { get { return Int("ContractorsLicenseKey"); } set { Put("ContractorsLicenseKey", value); } }
   }
 
   public class ContactIdentityCollection : ComponentCollection
-  {
-  }
-
-  public class ContactCollection : ComponentCollection
   {
   }
 
@@ -160,6 +150,6 @@ namespace Welririx.Resources
 
   public class ContractorsLicenseCollection : ComponentCollection, IContractorsLicenseCollection
   {
-    public int Identity { get { return Filter("Identity"); } set { Filter("Identity", value); } }
+    public int Identity { set { Filter("Identity", value); } }
   }
 }

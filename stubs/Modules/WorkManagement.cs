@@ -10,7 +10,7 @@ namespace Welririx.WorkManagement
 
   public interface IWorkOrderCollection : IComponentCollection
   {
-    int Address { get; set; }
+    int Address { set; }
   }
 
   public class WorkOrder : Component, IWorkOrder
@@ -20,6 +20,6 @@ namespace Welririx.WorkManagement
 
   public class WorkOrderCollection : ComponentCollection, IWorkOrderCollection
   {
-    public int Address { get { return Filter("Address"); } set { Filter("Address", value); } }
+    public int Address { set { Filter("Address", value); } }
   }
 }
