@@ -21,9 +21,8 @@ namespace Welririx.Core
             // contacts by identity.
             IContact c = (IContact)NewComponent("Welririx.Resources.Contact");
             c.ContactKey = contactKey;
-            c.Load();
+            r = c.Load();
 
-            // r is always Success at this point, so the view is always initialised after the load.
             if (r.IsSuccess)
             {
                 r = InitView("Contact", c.Identity.IdentityKey, modal);

@@ -674,7 +674,7 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
         result = CallChildApplet("Welririx.GIS.MainMapApplet", MapDelegate, mapId, selectList);
       }
 
-      return Result.Success;
+      return result;
     }
 
     #endregion

@@ -78,6 +78,8 @@ namespace Welririx.Browser.Tests
     {
       Client c = new Client().Launch(AddressApp, 999);
       Assert.Equal(new[] { "treeRoot" }, c.Nodes.Keys);
+      // The Contact Browser opens by the contact's identity, which an unknown contact lacks.
+      Assert.Contains("Contact Browser: nothing to show. No data found", new Client().Launch(ContactApp, 999).Messages);
     }
 
     [Fact]

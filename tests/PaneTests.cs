@@ -114,6 +114,9 @@ namespace Welririx.Browser.Tests
       // Case 2 names identity 3, a duplicate of 2, as a contact that is not the primary one.
       var rows = PaneTests.Pane(BrowserTests.IdentityApp, "Cases").Grid("_gridContactCaseLink");
       Assert.Equal(new[] { "1:Yes", "2:No" }, rows.Select(r => r["_gcKey"] + ":" + r["_gcIsPrimary"]));
+      // Relationship 2 has the duplicate 3 as its destination, relationship 1 has 2 itself as its source.
+      rows = PaneTests.Pane(BrowserTests.IdentityApp, "Relationships").Grid("_gridContactRelationshipLink");
+      Assert.Equal(new[] { "2:False", "1:True" }, rows.Select(r => r["gcRelationshipKey"] + ":" + r["gcIsSource"]));
     }
 
     [Fact]

@@ -62,7 +62,7 @@ namespace Welririx.Core.Browser
 
                 // Count errors are returned through the result instead of thrown, because
                 // exceptions are caught below.
-                accounts.TryGetTotalCount(true, out result[0]);
+                result1 += accounts.TryGetTotalCount(true, out result[0]);
             }
             catch (Exception exc)
             {

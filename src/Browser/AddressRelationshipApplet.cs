@@ -53,8 +53,8 @@ namespace Welririx.Core.Browser
 			IAddressRelationshipCollection sources		= (IAddressRelationshipCollection) NewComponent("Welririx.Property.AddressRelationshipCollection");
             IAddressRelationshipCollection destinations = (IAddressRelationshipCollection) NewComponent("Welririx.Property.AddressRelationshipCollection");
 
-			// The load result is overwritten by the grid load below, so a failed load still builds
-			// a table from whatever the collections hold.
+			// A failed load still builds a table from whatever the collections hold, and its failure
+			// is returned.
 			result	= LoadData( (int)this.Key, sources, destinations );
 
             string[] columnIds = AddressLocaleHelper.GetAddressRelationshipColumnIDs();
@@ -89,7 +89,7 @@ namespace Welririx.Core.Browser
             }
 
             GridState gridState = GetGridState(_GridId);
-            result = gridState.AddData( table, false );			
+            result += gridState.AddData( table, false );			
 
 			return result;
 		}

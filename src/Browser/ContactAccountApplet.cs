@@ -59,8 +59,6 @@ namespace Welririx.Core.Browser
 			IAccountContactCollection accounts = (IAccountContactCollection) CompList.GetByID(_CompListId);
 			
 		
-			// This result is overwritten by the responsible-party load below, so a failed account
-			// load does not by itself stop the grid from being filled.
 			result = LoadData( (int) Key, accounts );
 			
 			//Get the Responsible Party Log for the Contact Key
@@ -68,7 +66,7 @@ namespace Welririx.Core.Browser
 			// The responsible-party log is loaded by the contact key as given, not by the merged
 			// primary key that LoadData uses for the accounts.
 			lcoll.Identity = (int) Key;
-			result = lcoll.Load();
+			result += lcoll.Load();
 
 			DataTable data = new DataTable();
 			// Column order must match the values array filled below: key, number, status,
@@ -112,8 +110,7 @@ namespace Welririx.Core.Browser
 				data.Rows.Add(values);
 			}
 			Grid grid = (Grid) FindControl(_GridId);
-			// Only the responsible-party load result is checked here; on failure the grid is left
-			// without data.
+			// On a failed account or responsible-party load the grid is left without data.
 			if (result.IsSuccess)
 			{
 				result = grid.State.AddData(data, true);

@@ -77,7 +77,7 @@ namespace Welririx.Core.Browser
 			// Raw matches go into a temporary collection so that duplicates can be removed before
 			// anything reaches links.
 			IAddressContactLinkCollection tmpColl = (IAddressContactLinkCollection)ServerApplication.NewComponent("Welririx.Property.AddressContactLinkCollection", null, links.UserInfo);
-			tmpColl.Load(dbOps);
+			result += tmpColl.Load(dbOps);
 
 			// An address linked both to the primary contact and to a duplicate would otherwise
 			// appear twice; grouping by AddressKey collapses such rows.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 using Welririx.Core;
 using Welririx.Core.Data;
@@ -53,16 +54,13 @@ namespace Welririx.Core.Browser
 
 		/// <summary>
 		/// Merges two sources into accounts: the direct parcel load, then accounts found through
-		/// address-parcel links. No duplicate check is made, so an account found both ways is
-		/// listed twice.
+		/// address-parcel links. An account found both ways is listed once.
 		/// </summary>
 		private Result LoadData(int key, IAccountCollection accounts)
 		{
 			Result result = Result.Success;
 
 			accounts.Parcel = key;
-			// Only this load's result is returned; a failure in the address-based load below is
-			// not reported.
 			result = accounts.Load();
 
 			IAccountCollection coll = (IAccountCollection)NewComponent("Welririx.Billing.AccountCollection");
@@ -71,10 +69,14 @@ namespace Welririx.Core.Browser
 			// Finds accounts whose address is linked to the parcel, covering accounts that have no
 			// direct parcel reference.
 			dbOps.Add(new IDOperativeByCommonID("Billing", "Account.Address.AddressParcelLinks.Parcel.ParcelKey", key));
-			coll.Load(dbOps);
+			result += coll.Load(dbOps);
 
+			IDictionary<int, bool> listed = new Dictionary<int, bool>();
+			foreach (IAccount account in accounts)
+				listed[account.AccountKey] = true;
 			foreach (IAccount account in coll)
-				accounts.Add(account);
+				if (!listed.ContainsKey(account.AccountKey))
+					accounts.Add(account);
 
 			return result;
 		}

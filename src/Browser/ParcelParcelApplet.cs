@@ -46,8 +46,7 @@ namespace Welririx.Core.Browser
 
 		/// <summary>
 		/// Parents are the records whose ChildParcel is this key, and children are those whose
-		/// ParentParcel is this key. The result of the second load replaces the first, so the
-		/// method reports the children load's result.
+		/// ParentParcel is this key. A failure of either load is reported.
 		/// </summary>
 		private static Result LoadData(int key, IParcelHierarchyCollection parents, IParcelHierarchyCollection children)
 		{
@@ -56,7 +55,7 @@ namespace Welririx.Core.Browser
 			result = parents.Load();
 
 			children.ParentParcel = key;
-			result = children.Load();
+			result += children.Load();
 			return result;
 		}
 
