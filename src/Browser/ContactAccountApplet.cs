@@ -175,7 +175,7 @@ namespace Welririx.Core.Browser
 			Result r = Result.Success;
 			try
 			{
-				IAccountContactCollection accounts = (IAccountContactCollection)NewComponent<IAccountContactCollection>();
+				IAccountContactCollection accounts = NewComponent<IAccountContactCollection>();
 				r = LoadData(int.Parse(key), accounts);
 
 				int totalCount;

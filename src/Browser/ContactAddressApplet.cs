@@ -119,7 +119,7 @@ namespace Welririx.Core.Browser
 			Result r;
 			try
 			{
-				IAddressContactLinkCollection links = (IAddressContactLinkCollection)NewComponent<IAddressContactLinkCollection>();
+				IAddressContactLinkCollection links = NewComponent<IAddressContactLinkCollection>();
 				r = LoadData(int.Parse(key), links);
                 int totalCount;
 				links.TryGetTotalCount(true, out totalCount);

@@ -124,7 +124,7 @@ namespace Welririx.Core.Browser
 			Result r;
 			try
 			{
-				IParcelContactLinkCollection coll = (IParcelContactLinkCollection)NewComponent<IParcelContactLinkCollection>();
+				IParcelContactLinkCollection coll = NewComponent<IParcelContactLinkCollection>();
 				r = LoadData(int.Parse( key ), coll);
 
 				int totalCount;

@@ -101,7 +101,7 @@ namespace Welririx.Core.Browser
 			Result r;
 			try
 			{
-                IPropertyInformationContactCollection links = (IPropertyInformationContactCollection)NewComponent<IPropertyInformationContactCollection>();
+                IPropertyInformationContactCollection links = NewComponent<IPropertyInformationContactCollection>();
 				r = LoadData(int.Parse( key ), links);
 
 				int totalCount;

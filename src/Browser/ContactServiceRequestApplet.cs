@@ -102,7 +102,7 @@ namespace Welririx.Core.Browser
 			Result r;
 			try
 			{
-                IServiceRequestCollection requests = (IServiceRequestCollection)NewComponent<IServiceRequestCollection>();
+                IServiceRequestCollection requests = NewComponent<IServiceRequestCollection>();
 				r = LoadData(int.Parse( key ), requests);
 
 				int totalCount;

@@ -104,7 +104,7 @@ namespace Welririx.Core.Browser
 			Result r;
 			try
 			{
-				IAccountCollection accounts = (IAccountCollection)NewComponent<IAccountCollection>();
+				IAccountCollection accounts = NewComponent<IAccountCollection>();
 				r = LoadData(int.Parse(key), accounts);
                 int totalCount;
 				accounts.TryGetTotalCount(true, out totalCount);

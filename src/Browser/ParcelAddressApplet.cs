@@ -81,7 +81,7 @@ namespace Welririx.Core.Browser
 			Result r;
 			try
 			{
-				IAddressParcelLinkCollection links = (IAddressParcelLinkCollection)NewComponent<IAddressParcelLinkCollection>();
+				IAddressParcelLinkCollection links = NewComponent<IAddressParcelLinkCollection>();
 				r = LoadData(int.Parse(key), links);
 
 				int totalCount;
