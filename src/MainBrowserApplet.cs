@@ -326,8 +326,8 @@ namespace Welririx.Core {
       // With a preload the list tab is shown first, because the search runs immediately and the
       // result goes straight to the tree.
       if (_PreloadKey != null) {
-        TabPane tabPage = (TabPane)FindControl(_TabId);
-        tabPage.Current = tabList;
+        TabPane tabPane = (TabPane)FindControl(_TabId);
+        tabPane.Current = tabList;
         Page.AddCommand(new CmdRenderScript(@"
 // msie Bug workaround; forces redisplay of nested tables.
 setTimeout(function(){ 
@@ -354,7 +354,7 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
     /// </summary>
     public Result PopulateTypeDropdown() {
       Result result = Result.Success;
-      BrowserTypeConfigElement inital = GetInitialBrowserType();
+      BrowserTypeConfigElement initial = GetInitialBrowserType();
 
       DropDownBox ddSearchType = (DropDownBox)FindControl(_BrowserTypeDropDownId);
 
@@ -374,7 +374,7 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
         ddSearchType.Parent.Controls.Remove(ddSearchType);
         // Clearing the initial type skips SetBrowserType, which would otherwise run against a type
         // the user cannot see.
-        inital = null;
+        initial = null;
         UpdateActionButton();
       }
       else
@@ -383,9 +383,9 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
         noPermLabel.Parent.Controls.Remove(noPermLabel);
       }
 
-      if (inital != null) {
-        ddSearchType.SelectedItem = inital.Id;
-        result = SetBrowserType(inital.Id);
+      if (initial != null) {
+        ddSearchType.SelectedItem = initial.Id;
+        result = SetBrowserType(initial.Id);
       } else {
         result = Page.AddCommand(new CmdSetInternalButtonDisabled(_SearchButtonId, true));
         result += Page.AddCommand(new CmdSetInternalButtonDisabled(_MapDrawerButtonId, true));
@@ -394,7 +394,7 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
 
       // A preloaded key is searched at once. GetInitialBrowserType has already dropped the key if
       // the preload type was not accessible.
-      if (inital != null && _PreloadKey != null)
+      if (initial != null && _PreloadKey != null)
       {
         SearchAndPopulate();
       }
@@ -883,9 +883,9 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
 
           // When the list is empty, type stays null and this loop does not run, so an empty
           // selection gives an empty tree.
-          foreach (IComponent lComp in selectedList)
+          foreach (IComponent selectedComp in selectedList)
           {
-            if (!type.IsAssignableFrom(lComp.GetType())) {
+            if (!type.IsAssignableFrom(selectedComp.GetType())) {
               return new Result(Error_NonhomogenousComponentList,
                   ResultSeverity.Error,
                   string.Format("The list of components contains components of different types."));
@@ -991,9 +991,9 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
               IComponent asset = (IComponent)d.Value;
               assets.Add(asset);
             } else {
-              IComponent fresh = (IComponent)d.Value;
+              IComponent comp = (IComponent)d.Value;
               IComponent asset = ServerApplication.NewComponent("Welririx.AssetManagement.Asset", CurrentUser);
-              asset.PrimaryKey = (int)fresh.GetProperty("Asset.AssetKey");
+              asset.PrimaryKey = (int)comp.GetProperty("Asset.AssetKey");
               asset.LoadByKey();
               assets.Add(asset);
             }
@@ -1017,13 +1017,13 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
     private Result SetBrowserType(string typeId)
     {
       Result result = Result.Success;
-      BrowserTypeConfigElement typeInit = BrowserConfig.GetBrowserTypeConfig(typeId);
+      BrowserTypeConfigElement typeConfig = BrowserConfig.GetBrowserTypeConfig(typeId);
 
       // Without access the current type stays unchanged, and the display layout below is rebuilt
       // from it.
-      if (HasAccess(typeInit.AccessId, typeInit.License))
+      if (HasAccess(typeConfig.AccessId, typeConfig.License))
       {
-        _CurrentTypeConfigNode = typeInit;
+        _CurrentTypeConfigNode = typeConfig;
 
         if (result.IsSuccess)
           result = Page.AddCommand(new CmdResetNode(_TreeClientId, "Root"));
@@ -1328,14 +1328,14 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
 
             if (GetControlValueContaining("ebStatus") != null)
             {
-              string statusscode = (string)GetControlValueContaining("ebStatus");
-              if (!string.IsNullOrEmpty(statusscode))
+              string statusCode = (string)GetControlValueContaining("ebStatus");
+              if (!string.IsNullOrEmpty(statusCode))
               {
                 queryConstraints.Add(new IDOperativeByCommonID(
                   familyName,
                   componentName + ".AddressStatus.Code",
                   ComparisonOperator.Equal,
-                  statusscode));
+                  statusCode));
               }
             }
           }
@@ -1660,10 +1660,10 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
     private void InitializeDisplayValues()
     {
       string compMon = _CurrentTypeConfigNode.ComponentMoniker;
-      int start = compMon.LastIndexOf('.');
-      int end = compMon.IndexOf('.');
-      _ComponentName = compMon.Substring(start + 1, compMon.Length - (start + 1));
-      _ComponentFamilyName = compMon.Substring(end + 1, start-1-(end+1)+1);
+      int lastDot = compMon.LastIndexOf('.');
+      int firstDot = compMon.IndexOf('.');
+      _ComponentName = compMon.Substring(lastDot + 1, compMon.Length - (lastDot + 1));
+      _ComponentFamilyName = compMon.Substring(firstDot + 1, lastDot - firstDot - 1);
 
       _VersionIndex = -1;
       _IsCurrentIndex = -1;
@@ -1741,10 +1741,10 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
       {
         if (initial == null)
         {
-          string userConfig = CurrentUser.Preferences.BrowserType;
-          if (userConfig != null)
+          string userTypeId = CurrentUser.Preferences.BrowserType;
+          if (userTypeId != null)
           {
-            BrowserTypeConfigElement userConfigElement = BrowserConfig.GetBrowserTypeConfig(userConfig);
+            BrowserTypeConfigElement userConfigElement = BrowserConfig.GetBrowserTypeConfig(userTypeId);
             if (userConfigElement != null && HasAccess(userConfigElement.AccessId, userConfigElement.License))
             {
               initial = userConfigElement;
@@ -1795,28 +1795,28 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
       if (nodeId[0] == _RecordTreeIdPrefix)
       {
         nodeId = nodeId.Substring(1);
-        int slashIndex = nodeId.IndexOf(_SubnodeTreeIdPrefix);
-        if (slashIndex < 0)
+        int separatorIndex = nodeId.IndexOf(_SubnodeTreeIdPrefix);
+        if (separatorIndex < 0)
         {
-          slashIndex = nodeId.Length;
+          separatorIndex = nodeId.Length;
         }
-        recordKey = nodeId.Substring(0, slashIndex - 1 + 1);
+        recordKey = nodeId.Substring(0, separatorIndex);
 
-        nodeId = nodeId.Substring(slashIndex);
+        nodeId = nodeId.Substring(separatorIndex);
 
         subnodeConfig = _CurrentTypeConfigNode;
 
         while (nodeId != string.Empty)
         {
           nodeId = nodeId.Substring(1);
-          slashIndex = nodeId.IndexOf(_SubnodeTreeIdPrefix);
-          if (slashIndex < 0)
+          separatorIndex = nodeId.IndexOf(_SubnodeTreeIdPrefix);
+          if (separatorIndex < 0)
           {
-            slashIndex = nodeId.Length;
+            separatorIndex = nodeId.Length;
           }
 
-          string subNodeId = nodeId.Substring(0, slashIndex - 1 + 1);
-          nodeId = nodeId.Substring(slashIndex);
+          string subNodeId = nodeId.Substring(0, separatorIndex);
+          nodeId = nodeId.Substring(separatorIndex);
           subnodeConfig = subnodeConfig.Subnodes.GetSubnode(subNodeId);
         }
         result = Result.Success;

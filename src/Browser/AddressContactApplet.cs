@@ -112,12 +112,12 @@ namespace Welririx.Core.Browser
 		{
 			// key is a Address key
 			Result returnResult;
-            IAddressContactLinkCollection litQualIUS = (IAddressContactLinkCollection)this.NewComponent("Welririx.Property.AddressContactLinkCollection");
-			IAddressContactLinkCollection litQualNotIUS = (IAddressContactLinkCollection)this.NewComponent("Welririx.Property.AddressContactLinkCollection");
-			returnResult = LoadData(int.Parse(key), litQualIUS, litQualNotIUS);
+            IAddressContactLinkCollection linksCurrent = (IAddressContactLinkCollection)this.NewComponent("Welririx.Property.AddressContactLinkCollection");
+			IAddressContactLinkCollection linksPrevious = (IAddressContactLinkCollection)this.NewComponent("Welririx.Property.AddressContactLinkCollection");
+			returnResult = LoadData(int.Parse(key), linksCurrent, linksPrevious);
 			// The count is the sum of both lists, which equals every link for the address; on load
 			// failure both are empty and the count is 0.
-			result[0] = litQualIUS.Count + litQualNotIUS.Count;
+			result[0] = linksCurrent.Count + linksPrevious.Count;
 			return returnResult;
 		}
 		#endregion

@@ -45,8 +45,8 @@ namespace Welririx.Core.Browser
 		protected override Result InitialLoad()
 		{
 			Result result = Result.Success;
-			IAddressServiceCollection links = (IAddressServiceCollection) this.CompList.GetByID(AddressServiceApplet._CompListId);
-			return LoadData((int)Key, links);
+			IAddressServiceCollection services = (IAddressServiceCollection) this.CompList.GetByID(AddressServiceApplet._CompListId);
+			return LoadData((int)Key, services);
 		}
 
 		/// <summary>

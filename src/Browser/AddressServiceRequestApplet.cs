@@ -103,17 +103,17 @@ namespace Welririx.Core.Browser
 				requests.Clear();
 				// Duplicates are dropped by service request number, so a request found by several
 				// queries appears once; the first list to contain it wins, in the order below.
-				IDictionary<int, bool> contiansKey = new Dictionary<int, bool>();
+				IDictionary<int, bool> addedNumbers = new Dictionary<int, bool>();
 
 				//
 				// From srAssetList
 				//
 				foreach(IServiceRequest item in srAssetList)
 				{
-					if(!contiansKey.ContainsKey(item.ServiceRequestNumber))
+					if(!addedNumbers.ContainsKey(item.ServiceRequestNumber))
 					{
 						requests.Add(item);
-						contiansKey.Add(item.ServiceRequestNumber, true);
+						addedNumbers.Add(item.ServiceRequestNumber, true);
 					}
 				}
 
@@ -122,10 +122,10 @@ namespace Welririx.Core.Browser
 				//
 				foreach(IServiceRequest item in srAssetAddressesAddressList)
 				{
-					if(!contiansKey.ContainsKey(item.ServiceRequestNumber))
+					if(!addedNumbers.ContainsKey(item.ServiceRequestNumber))
 					{
 						requests.Add(item);
-						contiansKey.Add(item.ServiceRequestNumber, true);
+						addedNumbers.Add(item.ServiceRequestNumber, true);
 					}
 				}
 
@@ -134,10 +134,10 @@ namespace Welririx.Core.Browser
 				//
 				foreach(IServiceRequest item in srList)
 				{
-					if(!contiansKey.ContainsKey(item.ServiceRequestNumber))
+					if(!addedNumbers.ContainsKey(item.ServiceRequestNumber))
 					{
 						requests.Add(item);
-						contiansKey.Add(item.ServiceRequestNumber, true);
+						addedNumbers.Add(item.ServiceRequestNumber, true);
 					}
 				}
 			}

@@ -71,25 +71,24 @@ namespace Welririx.Core.Browser
 				result += woDBAddressList.Load();
 			}
 			
-			IWorkOrderCollection woDBAssetAddressList = (IWorkOrderCollection)this.NewComponent("Welririx.WorkManagement.WorkOrderCollection");
+			IWorkOrderCollection woDBAssetAddressesAddressList = (IWorkOrderCollection)this.NewComponent("Welririx.WorkManagement.WorkOrderCollection");
 			DBOperativeCollection op;
 			if(accessToAssetWO && result.IsSuccess)
 			{
 				op = new DBOperativeCollection();
-				// This query matches the asset-address link path, although the variable names
-				// suggest otherwise; the merge below relies on the code, not the names.
+				// This query matches the asset-address link path.
 				op.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.Asset.AssetAddresses.Address.AddressKey", key));
-				result = woDBAssetAddressList.Load(op);
+				result = woDBAssetAddressesAddressList.Load(op);
 
 			}
 
-			IWorkOrderCollection woDBAssetAddressesAddressList = (IWorkOrderCollection)this.NewComponent("Welririx.WorkManagement.WorkOrderCollection");
+			IWorkOrderCollection woDBAssetAddressList = (IWorkOrderCollection)this.NewComponent("Welririx.WorkManagement.WorkOrderCollection");
 			if(accessToAssetWO && result.IsSuccess)
 			{
-				DBOperativeCollection opAssetAddresses = new DBOperativeCollection();
+				DBOperativeCollection opAssetAddress = new DBOperativeCollection();
 				// This query matches work orders whose asset is at the address directly.
-				opAssetAddresses.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.Asset.Address", key));
-				result = woDBAssetAddressesAddressList.Load(opAssetAddresses);
+				opAssetAddress.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.Asset.Address", key));
+				result = woDBAssetAddressList.Load(opAssetAddress);
 			}
 
 			if (result.IsSuccess)
@@ -99,29 +98,29 @@ namespace Welririx.Core.Browser
 				// Work orders are de-duplicated by work order number, and earlier loops take
 				// priority: first the direct asset address, then the asset-address links, then the
 				// address itself.
-				IDictionary<int, bool> contiansKey = new Dictionary<int, bool>();
-
-				//
-				// From woDBAssetAddressesAddressList
-				//
-				foreach(IWorkOrder item in woDBAssetAddressesAddressList)
-				{
-					if(!contiansKey.ContainsKey(item.WorkOrderNumber))
-					{
-						workOrderList.Add(item);
-						contiansKey.Add(item.WorkOrderNumber, true);
-					}
-				}
+				IDictionary<int, bool> addedNumbers = new Dictionary<int, bool>();
 
 				//
 				// From woDBAssetAddressList
 				//
 				foreach(IWorkOrder item in woDBAssetAddressList)
 				{
-					if(!contiansKey.ContainsKey(item.WorkOrderNumber))
+					if(!addedNumbers.ContainsKey(item.WorkOrderNumber))
 					{
 						workOrderList.Add(item);
-						contiansKey.Add(item.WorkOrderNumber, true);
+						addedNumbers.Add(item.WorkOrderNumber, true);
+					}
+				}
+
+				//
+				// From woDBAssetAddressesAddressList
+				//
+				foreach(IWorkOrder item in woDBAssetAddressesAddressList)
+				{
+					if(!addedNumbers.ContainsKey(item.WorkOrderNumber))
+					{
+						workOrderList.Add(item);
+						addedNumbers.Add(item.WorkOrderNumber, true);
 					}
 				}
 
@@ -130,10 +129,10 @@ namespace Welririx.Core.Browser
 				//
 				foreach(IWorkOrder item in woDBAddressList)
 				{
-					if(!contiansKey.ContainsKey(item.WorkOrderNumber))
+					if(!addedNumbers.ContainsKey(item.WorkOrderNumber))
 					{
 						workOrderList.Add(item);
-						contiansKey.Add(item.WorkOrderNumber, true);
+						addedNumbers.Add(item.WorkOrderNumber, true);
 					}
 				}
 			}

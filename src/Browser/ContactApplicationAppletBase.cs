@@ -40,8 +40,8 @@ namespace Welririx.Core.Browser
         {
             Result result = Result.Success;
 
-            IDictionary<int, IComponent> dicPrimary = new Dictionary<int, IComponent>();
-            IDictionary<int, IComponent> dicAll = new Dictionary<int, IComponent>();
+            IDictionary<int, IComponent> primary = new Dictionary<int, IComponent>();
+            IDictionary<int, IComponent> associated = new Dictionary<int, IComponent>();
 
             // Each product's applications are loaded only if that server licence was purchased.
             // With no licences, the table has no rows.
@@ -50,7 +50,7 @@ namespace Welririx.Core.Browser
                 result += LoadData(key, "Building",
                                 "BuildingApplication", "Applicants",
                                 primaryKeyColumn, "IsPrimaryApplicant",
-                                dicPrimary, dicAll);
+                                primary, associated);
             }
 
             if (CurrentUser.HasPurchasedServerLicense("CDR Use"))
@@ -58,27 +58,27 @@ namespace Welririx.Core.Browser
                 result += LoadData(key, "Use",
                                "UseApplication", "Applicants",
                                primaryKeyColumn, "IsPrimaryApplicant",
-                               dicPrimary, dicAll);
+                               primary, associated);
             }
             if (CurrentUser.HasPurchasedServerLicense("CDR Planning"))
             {
                 result += LoadData(key, "Planning",
                               "PlanningApplication", "Applicants",
                               primaryKeyColumn, "IsPrimaryApplicant",
-                              dicPrimary, dicAll);
+                              primary, associated);
             }
             if (CurrentUser.HasPurchasedServerLicense("CDR Project"))
             {
                 result += LoadData(key, "Project",
                               "ProjectApplication", "Applicants",
                               primaryKeyColumn, "IsPrimaryApplicant",
-                              dicPrimary, dicAll);
+                              primary, associated);
             }
 
             // On any failure an empty table is returned, so the out parameter is always set.
             if (result.IsSuccess)
             {
-                result = CreateTableFromComponents(out table, dicPrimary, dicAll);
+                result = CreateTableFromComponents(out table, primary, associated);
             }
             else
             {
@@ -261,26 +261,26 @@ namespace Welririx.Core.Browser
             // unknown family name or a non-numeric number throws here.
             string[] keyset = key.Split(_KeyDelimiter);
             string product = keyset[0];
-            int rowkey = Int32.Parse(keyset[1]);
+            int applicationKey = Int32.Parse(keyset[1]);
 
-            Welririx.CDR.CDRProductFamily productFamilyKey 
+            Welririx.CDR.CDRProductFamily productFamily 
                 = (Welririx.CDR.CDRProductFamily)Enum.Parse(typeof(Welririx.CDR.CDRProductFamily), product);
 
             // SUBDIVISIONS opens the Use viewer. Any family not listed here returns Success
             // without opening a page.
-            switch (productFamilyKey)
+            switch (productFamily)
             {
                 case Welririx.CDR.CDRProductFamily.BUILDING:
-                    result = OpenApplet("Welririx.CDR.Building.BldgApplicationViewerApplet", rowkey, false);
+                    result = OpenApplet("Welririx.CDR.Building.BldgApplicationViewerApplet", applicationKey, false);
                     break;
                 case Welririx.CDR.CDRProductFamily.PLANNING:
-                    result = OpenApplet("Welririx.CDR.Planning.PlanApplicationViewerApplet", rowkey, false);
+                    result = OpenApplet("Welririx.CDR.Planning.PlanApplicationViewerApplet", applicationKey, false);
                     break;
                 case Welririx.CDR.CDRProductFamily.PROJECTS:
-                    result = OpenApplet("Welririx.CDR.Project.ProjApplicationViewerApplet", rowkey, false);
+                    result = OpenApplet("Welririx.CDR.Project.ProjApplicationViewerApplet", applicationKey, false);
                     break;
                 case Welririx.CDR.CDRProductFamily.SUBDIVISIONS:
-                    result = OpenApplet("Welririx.CDR.Use.UseApplicationViewerApplet", rowkey, false);
+                    result = OpenApplet("Welririx.CDR.Use.UseApplicationViewerApplet", applicationKey, false);
                     break;
             }
 

@@ -121,19 +121,19 @@ namespace Welririx.Core.Browser
 
 			// Filters on the ultimate primary's key rather than the key passed in. That way a
 			// duplicate and its primary resolve to the same accounts.
-			int uultPriStr = identity.UltimatePrimaryDuplicate.IdentityKey;
+			int ultimatePrimaryKey = identity.UltimatePrimaryDuplicate.IdentityKey;
 		
-			DBOperativeCollection pOperatives = new DBOperativeCollection();
-			pOperatives.Add(new IDOperativeByCommonID("Resources", "IdentityBanking.Identity", uultPriStr));
-			pOperatives.Add(new IDOperativeByCommonID("Resources", "IdentityBanking.Identity.PrimaryDuplicate", uultPriStr));
+			DBOperativeCollection operatives = new DBOperativeCollection();
+			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityBanking.Identity", ultimatePrimaryKey));
+			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityBanking.Identity.PrimaryDuplicate", ultimatePrimaryKey));
 			// Nests the two conditions so that either one matches: the account's identity is the
 			// primary itself, or its primary duplicate is.
-			IDOpNestCollection pOpNest = new IDOpNestCollection(pOperatives, Concatinator.OR, Concatinator.And);
+			IDOpNestCollection nest = new IDOpNestCollection(operatives, Concatinator.OR, Concatinator.And);
 			
-			pOperatives = new DBOperativeCollection();
-			pOperatives.Add(pOpNest);
+			operatives = new DBOperativeCollection();
+			operatives.Add(nest);
 
-			result += collection.Load(pOperatives);
+			result += collection.Load(operatives);
 
 			return result;
 		}
@@ -162,24 +162,24 @@ namespace Welririx.Core.Browser
 
 			try
 			{
-				IIdentityBankingCollection rObjIIdentityBankingCollection = ServerApplication.NewComponent<ResourcesFX.IIdentityBankingCollection>();
-				IContactIdentity rObjIIdentityContact = ServerApplication.NewComponent<ResourcesFX.IContactIdentity>();
+				IIdentityBankingCollection bankingCollection = ServerApplication.NewComponent<ResourcesFX.IIdentityBankingCollection>();
+				IContactIdentity identity = ServerApplication.NewComponent<ResourcesFX.IContactIdentity>();
 
-				rObjIIdentityContact.IdentityKey = Converter.CastToInt(key);
+				identity.IdentityKey = Converter.CastToInt(key);
 
-				resResult += rObjIIdentityContact.LoadByKey();
+				resResult += identity.LoadByKey();
 		
-				resResult += LoadData(rObjIIdentityContact, rObjIIdentityBankingCollection);
+				resResult += LoadData(identity, bankingCollection);
 
 				// The count is read only when the identity and the accounts both loaded.
 				if(resResult.IsSuccess)
 				{
-					rObjIIdentityBankingCollection.TryGetTotalCount(true, ref result[0]);	
+					bankingCollection.TryGetTotalCount(true, ref result[0]);	
 				}
 			}
-			catch(Exception rObjException)
+			catch(Exception ex)
 			{
-				resResult = new Result(-1, ResultSeverity.Error, rObjException);
+				resResult = new Result(-1, ResultSeverity.Error, ex);
 			}
 
 			return resResult;

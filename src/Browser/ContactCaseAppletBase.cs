@@ -37,23 +37,23 @@ namespace Welririx.Core.Browser
 
         protected override object[] GetTableRowData(bool isPrimary, Welririx.Core.Business.IComponent component)
         {
-            CDR.CodeEnforcement.ICase itcase = (CDR.CodeEnforcement.ICase)component;
+            CDR.CodeEnforcement.ICase caseRecord = (CDR.CodeEnforcement.ICase)component;
 
             // The order must match AddColumns exactly, because rows are added as positional
             // arrays.
             return new object[] { 
-                itcase.CaseKey,
-                itcase.CaseNumber,
-                itcase.CaseName,
-                itcase.CaseType,
-                itcase.CaseInfoStatus,
-                itcase.ResolutionCode,                                
-                itcase.CaseGroup ,
-                itcase.ProcessState.Code,
+                caseRecord.CaseKey,
+                caseRecord.CaseNumber,
+                caseRecord.CaseName,
+                caseRecord.CaseType,
+                caseRecord.CaseInfoStatus,
+                caseRecord.ResolutionCode,                                
+                caseRecord.CaseGroup ,
+                caseRecord.ProcessState.Code,
                 BrowserAppletUtils.GetYesOrNoText(isPrimary),
-                itcase.CaseDateTime,
-                itcase.ResolvedDateTime,
-                itcase.ExpireDateTime
+                caseRecord.CaseDateTime,
+                caseRecord.ResolvedDateTime,
+                caseRecord.ExpireDateTime
             };
         }
 

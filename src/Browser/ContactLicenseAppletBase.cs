@@ -103,7 +103,7 @@ namespace Welririx.Core.Browser
 		
 			string[] keyArray = key.Split(_KeyDelimiter);
 			string productName = keyArray[0];
-			int accKey = int.Parse(keyArray[1]);
+			int licenseKey = int.Parse(keyArray[1]);
 
 			CDR.CDRProductFamily productFamily = (CDR.CDRProductFamily)System.Enum.Parse(typeof(CDR.CDRProductFamily), productName);
 
@@ -112,12 +112,12 @@ namespace Welririx.Core.Browser
 			{
 				case CDR.CDRProductFamily.TradeLicense:
 				{
-					result = this.OpenApplet(@"Welririx.CDR.TradeLicense.TradeLicenseViewerApplet",accKey,false);
+					result = this.OpenApplet(@"Welririx.CDR.TradeLicense.TradeLicenseViewerApplet",licenseKey,false);
 					break;
 				}
 				case CDR.CDRProductFamily.BusinessLicense:
 				{					
-					result = this.OpenApplet(@"Welririx.CDR.BusinessLicense.LicApplicationViewerApplet",accKey,false);
+					result = this.OpenApplet(@"Welririx.CDR.BusinessLicense.LicApplicationViewerApplet",licenseKey,false);
 					break;
 				}
 			}

@@ -89,12 +89,12 @@ namespace Welririx.Core.Browser
 			
 			foreach (IParcelContactLink link in coll)
 			{
-				int key1 = link.ParcelKey.ParcelKey;
+				int parcelKey = link.ParcelKey.ParcelKey;
 				// The first link seen for each parcel is kept and later ones are skipped, for
 				// example links from contacts 17 and 42 to parcel 5 give one row.
 				if(!dict.ContainsKey(link.ParcelKey.ParcelKey))
 				{
-					dict.Add(key1, true);
+					dict.Add(parcelKey, true);
 					links.Add(link);	
 				}
 			}

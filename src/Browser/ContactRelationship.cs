@@ -176,14 +176,14 @@ namespace Welririx.Core.Browser
 			result += id.LoadByKey();
 			
 			// The key comes from the primary duplicate, not from the key passed in.
-			int iUltPriKey = id.UltimatePrimaryDuplicate.IdentityKey; 
+			int ultimatePrimaryKey = id.UltimatePrimaryDuplicate.IdentityKey; 
 
 			// QP to filter out the records by the loaded identity key			
 				
 			DBOperativeCollection operatives = new DBOperativeCollection();
 
-			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Destination", iUltPriKey));
-			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Destination.PrimaryDuplicate", iUltPriKey));
+			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Destination", ultimatePrimaryKey));
+			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Destination.PrimaryDuplicate", ultimatePrimaryKey));
 			// Either condition matches: the primary itself, or a record whose primary duplicate is
 			// it.
 			IDOpNestCollection nest = new IDOpNestCollection(operatives, Concatinator.OR, Concatinator.And);
@@ -196,8 +196,8 @@ namespace Welririx.Core.Browser
 			//	Load the collection
 			operatives = new DBOperativeCollection();
 				
-			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Source", iUltPriKey));
-			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Source.PrimaryDuplicate", iUltPriKey));
+			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Source", ultimatePrimaryKey));
+			operatives.Add(new IDOperativeByCommonID("Resources", "IdentityRelationship.Source.PrimaryDuplicate", ultimatePrimaryKey));
 			// Mirror of the first query, matching the Source side.
 			nest = new IDOpNestCollection(operatives, Concatinator.OR, Concatinator.And);
 					

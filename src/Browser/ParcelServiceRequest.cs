@@ -167,9 +167,9 @@ namespace Welririx.Core.Browser
 				sreqs.TryGetTotalCount(true, ref result[0]);
 			
 			}
-			catch(Exception rObjException)
+			catch(Exception ex)
 			{
-				resResult = new Result(-1, ResultSeverity.Error, rObjException);
+				resResult = new Result(-1, ResultSeverity.Error, ex);
 			}
 
 			return resResult;

@@ -91,9 +91,9 @@ namespace Welririx.Core.Browser
 			Result r = Result.Success;
 			try
 			{
-				IAccountCollection links = this.NewComponent<IAccountCollection>();
-				r = LoadData(links, int.Parse(key));
-				links.TryGetTotalCount(true, ref result[0]);
+				IAccountCollection accounts = this.NewComponent<IAccountCollection>();
+				r = LoadData(accounts, int.Parse(key));
+				accounts.TryGetTotalCount(true, ref result[0]);
 			}
 			catch (Exception ex)
 			{

@@ -163,10 +163,10 @@ namespace Welririx.Core.Browser
 				assets.TryGetTotalCount(true, ref result[0]);
 				
 			}
-			catch(Exception rObjException)
+			catch(Exception ex)
 			{
 				//Set result object to exception
-				resResult = new Result(-1, ResultSeverity.Error, rObjException);
+				resResult = new Result(-1, ResultSeverity.Error, ex);
 			}
 
 			return resResult;

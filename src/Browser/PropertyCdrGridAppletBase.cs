@@ -68,20 +68,20 @@ namespace Welririx.Core.Browser
 			Result result = Result.Success;
 
             DBOperativeCollection operatives;
-            IComponentCollection compList_CdrProductFamily;
+            IComponentCollection applications;
             const string ASSOCIATED_PROPERTIES = ".AssociatedProperties.";
             const string IS_LINKED_LOCATION = ASSOCIATED_PROPERTIES + "isLinkedLocation";
 
             if (!DontLoadPrimary)
             {
-                compList_CdrProductFamily = (IComponentCollection)NewComponent("Welririx.CDR." + cdrFamily + "." + moniker + "Collection");
+                applications = (IComponentCollection)NewComponent("Welririx.CDR." + cdrFamily + "." + moniker + "Collection");
                 operatives = new DBOperativeCollection();
                 // Primary applications are those whose own foreign key column equals the record
                 // key.
                 operatives.Add(new IDOperativeByCommonID("CDR." + cdrFamily, moniker + "." + foreignKeyColumn, recordKey));
-                result += compList_CdrProductFamily.Load(operatives);
+                result += applications.Load(operatives);
             
-                foreach (IComponent component in compList_CdrProductFamily)
+                foreach (IComponent component in applications)
                 {
                     int key = (int)component.GetProperty("Application.ApplicationKey");
                     // Indexing by key means a repeated application overwrites its earlier entry
@@ -90,27 +90,27 @@ namespace Welririx.Core.Browser
                 }
             }
 
-            compList_CdrProductFamily = (IComponentCollection)NewComponent("Welririx.CDR." + cdrFamily + "." + moniker + "Collection");
+            applications = (IComponentCollection)NewComponent("Welririx.CDR." + cdrFamily + "." + moniker + "Collection");
             operatives = new DBOperativeCollection();
 			// Linked and associated entries both match on the associated properties column and
 			// differ only by the isLinkedLocation flag, "Y" against anything else.
 			operatives.Add(new IDOperativeByCommonID("CDR." + cdrFamily, moniker + ASSOCIATED_PROPERTIES + foreignKeyColumn, recordKey));
 			operatives.Add(new IDOperativeByCommonID("CDR." + cdrFamily, moniker + IS_LINKED_LOCATION, "Y"));
-			result += compList_CdrProductFamily.Load(operatives);
+			result += applications.Load(operatives);
 
-			foreach (IComponent component in compList_CdrProductFamily)
+			foreach (IComponent component in applications)
 			{
 				int key = (int)component.GetProperty("Application.ApplicationKey");
 				linked[key] = component;
 			}
 
-			compList_CdrProductFamily = (IComponentCollection)NewComponent("Welririx.CDR." + cdrFamily + "." + moniker + "Collection");
+			applications = (IComponentCollection)NewComponent("Welririx.CDR." + cdrFamily + "." + moniker + "Collection");
 			operatives = new DBOperativeCollection();
 			operatives.Add(new IDOperativeByCommonID("CDR." + cdrFamily, moniker + ASSOCIATED_PROPERTIES + foreignKeyColumn, recordKey));
 			operatives.Add(new IDOperativeByCommonID("CDR." + cdrFamily, moniker + IS_LINKED_LOCATION, ComparisonOperator.NE, "Y"));
-			result += compList_CdrProductFamily.Load(operatives);
+			result += applications.Load(operatives);
 
-			foreach (IComponent component in compList_CdrProductFamily)
+			foreach (IComponent component in applications)
 			{
 				int key = (int)component.GetProperty("Application.ApplicationKey");
 				associated[key] = component;

@@ -43,8 +43,8 @@ namespace Welririx.Core.Browser
 		{
 			Result r = Result.Success;
 
-			IPropertyInformationContactCollection current = (IPropertyInformationContactCollection)CompList.GetByID(_CompListId);
-			r = LoadData((int)Key, current);
+			IPropertyInformationContactCollection contacts = (IPropertyInformationContactCollection)CompList.GetByID(_CompListId);
+			r = LoadData((int)Key, contacts);
 			return r;
 		}
 
@@ -52,10 +52,10 @@ namespace Welririx.Core.Browser
 		/// Sets PropertyKey on the collection passed in and loads into it, so the caller's
 		/// collection is changed in place.
 		/// </summary>
-		private static Result LoadData(int key, IPropertyInformationContactCollection current)
+		private static Result LoadData(int key, IPropertyInformationContactCollection contacts)
 		{
-			current.PropertyKey = key;
-			Result result = current.Load();
+			contacts.PropertyKey = key;
+			Result result = contacts.Load();
 			return result;
 		}
 

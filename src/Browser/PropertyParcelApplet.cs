@@ -44,13 +44,13 @@ namespace Welririx.Core.Browser
 		private Result LoadData(int key, IProperty_ParcelCollection links)
 		{
 			Result result = Result.Success;
-			IProperty_ParcelCollection current = (IProperty_ParcelCollection)this.NewComponent(typeof(Property_ParcelCollection).FullName);
-			current.PropertyKey = key;
-			result = current.Load();
+			IProperty_ParcelCollection all = (IProperty_ParcelCollection)this.NewComponent(typeof(Property_ParcelCollection).FullName);
+			all.PropertyKey = key;
+			result = all.Load();
 			// Clearing keeps repeated loads from piling up rows in the same list.
 			links.Clear();
 			System.Collections.Generic.IDictionary<int, bool> keyCol = new System.Collections.Generic.Dictionary<int, bool>();
-			foreach (IProperty_Parcel l in current)
+			foreach (IProperty_Parcel l in all)
 			{
 				if (!keyCol.ContainsKey(l.ParcelKey.ParcelKey))
 				{
