@@ -475,8 +475,6 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
     /// </summary>
     public Result OnTreeNodeOpen()
     {
-      Result result = Result.Success;
-
       string contextNode = ((TreeSelectionState)GetControlValue(_TreeClientId)).ActionNodeId;
       return PopulateSubnodes(contextNode);
     }
@@ -888,7 +886,7 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
             if (!type.IsAssignableFrom(selectedComp.GetType())) {
               return new Result(Error_NonhomogenousComponentList,
                   ResultSeverity.Error,
-                  string.Format("The list of components contains components of different types."));
+                  "The list of components contains components of different types.");
             }
           }
 
@@ -1214,7 +1212,6 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
 
         int maxNodeCount = BrowserConfig.Config.MaxSearchRecords;
         string lastNodeId = null;
-        int nodeCount = 0;
 
         foreach (System.Data.DataRow row in searchResultTable)
         {
@@ -1232,7 +1229,6 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
             }
             distinctKeys.Add(lastNodeId, true);
             root.Children.Add(node);
-            nodeCount++;
           }
         }
 
@@ -1256,14 +1252,14 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
     private BrowserSearchApplet GetSearchApplet(string searchAppletMoniker)
     {
       VisualDelegate searchAppletDelegate = FindChild(searchAppletMoniker);
-      VisualApplet searchAppletInstance = null;
+      VisualApplet searchAppletInstance;
       Result result = GetAppletInstance(out searchAppletInstance, new VisualContext(null, Page, null, searchAppletDelegate.AppletID, searchAppletDelegate.Moniker, VContext.Data));
       if (!result.IsSuccess)
       {
         throw new ResultException(result);
       }
 
-      return (searchAppletInstance) as BrowserSearchApplet;
+      return searchAppletInstance as BrowserSearchApplet;
     }
 
     /// <summary>
@@ -1567,8 +1563,7 @@ x.style.zoom=1.1;setTimeout(function(){x.style.zoom=1;},100);}
 
       DisplayTemplateElement displayTemplate = _CurrentTypeConfigNode.DisplayTemplates.GetTemplate(testProp, isComponent);
 
-      string displayText = null;
-      displayText = string.Format(displayTemplate.DisplayTemplate, _DisplayValuesScratch);
+      string displayText = string.Format(displayTemplate.DisplayTemplate, _DisplayValuesScratch);
 
       if (_IsVersioned)
       {

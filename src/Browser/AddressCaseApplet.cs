@@ -33,7 +33,7 @@ namespace Welririx.Core.Browser
 			// AddData throws.
 			Grid grid = (Grid) FindControl(_GridId);
 
-			DataTable data = null;
+			DataTable data;
 			// Rows are matched on the address key path of the Case, so Key must be an address key.
 			objResult = LoadData((int)Key, out data, "Address.AddressKey");
 			if (objResult.IsSuccess)

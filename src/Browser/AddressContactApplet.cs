@@ -48,8 +48,6 @@ namespace Welririx.Core.Browser
 		/// </summary>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
-
 			IAddressContactLinkCollection linksCurrent = (IAddressContactLinkCollection) this.CompList.GetByID(AddressContactApplet._CompListIdCurrent);
 			IAddressContactLinkCollection linksPrevious = (IAddressContactLinkCollection) this.CompList.GetByID(AddressContactApplet._CompListIdPrevious);
 			

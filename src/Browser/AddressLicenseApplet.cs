@@ -32,7 +32,7 @@ namespace Welririx.Core.Browser
 			// The grid id must match the control id in AddressLicense.ascx.
 			Grid grid = (Grid) FindControl(_GridId);
 
-			DataTable data = null;
+			DataTable data;
 			// Licenses are matched on their address key path, so Key must be an address key.
 			objResult = LoadData((int)Key, out data, "Address.AddressKey");
 			if (objResult.IsSuccess)

@@ -47,7 +47,6 @@ namespace Welririx.Core.Browser
 		/// </summary>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
 			IAddressParcelLinkCollection linkList = (IAddressParcelLinkCollection) this.CompList.GetByID(AddressParcelApplet._CompListId);
 			// The collection registered in InitViewEx is loaded in place, so the grid reads it
 			// without a copy.

@@ -46,7 +46,6 @@ namespace Welririx.Core.Browser
 		/// </summary>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
 			IPropertyAddressLinkCollection linkList = (IPropertyAddressLinkCollection) this.CompList.GetByID(AddressPropertyApplet._CompListId);
 			// Key is cast to int, so it must be an integer address key.
 			return LoadData((int)Key, linkList);

@@ -44,7 +44,6 @@ namespace Welririx.Core.Browser
 		/// </summary>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
 			IAddressServiceCollection services = (IAddressServiceCollection) this.CompList.GetByID(AddressServiceApplet._CompListId);
 			return LoadData((int)Key, services);
 		}

@@ -50,7 +50,6 @@ namespace Welririx.Core.Browser
 		/// <returns>A Result with the result of the operation</returns>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
 			IServiceRequestCollection requests = (IServiceRequestCollection) this.CompList.GetByID(AddressServiceRequestApplet._CompListId);
 			return this.LoadData((int)Key, requests);
 		}

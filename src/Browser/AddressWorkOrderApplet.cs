@@ -48,7 +48,6 @@ namespace Welririx.Core.Browser
 		/// </summary>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
 			IWorkOrderCollection workOrderList = (IWorkOrderCollection) this.CompList.GetByID(AddressWorkOrderApplet._CompListId);
 			return this.LoadData((int)Key, workOrderList);
 		}

@@ -41,8 +41,6 @@ namespace Welririx.Core.Browser
 		/// <returns>Result</returns>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
-			// Only the load result is returned; the local result variable is never used.
 			IAddressContactLinkCollection links = (IAddressContactLinkCollection) CompList.GetByID(_CompListId);
 			return LoadData((int)this.Key, links);
 		}

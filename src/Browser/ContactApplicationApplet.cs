@@ -59,7 +59,7 @@ namespace Welririx.Core.Browser
         {
             // Unlike the other panels this count has no try/catch, so a non-numeric key throws
             // from int.Parse instead of returning an error result.
-            DataTable data = new DataTable();
+            DataTable data;
 
             // Load Applications with ContactKey as key.
             Result r = LoadApplications(int.Parse(key), "Contact.Identity", out data);

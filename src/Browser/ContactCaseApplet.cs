@@ -46,7 +46,7 @@ namespace Welririx.Core.Browser
         /// </summary>
         public override Result GetDataCount(string key, int[] result)
         {
-            DataTable table = new DataTable();
+            DataTable table;
             Result res = this.LoadApplications(int.Parse(key), @"Contact.Identity", out table);
             // On failure the table is empty, so the count is 0 and the error is carried in res.
             result[0] = table.Rows.Count;

@@ -90,7 +90,7 @@ namespace Welririx.Core.Browser
 
 		public override Result GetDataCount(string key, int[] result)
 		{
-			DataTable licenseTable = new DataTable();
+			DataTable licenseTable;
 			Result res = this.LoadApplications(int.Parse(key), out licenseTable);
 			result[0] = licenseTable.Rows.Count;
 			return res;

@@ -94,8 +94,6 @@ namespace Welririx.Core.Browser
 		/// <returns></returns>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
-			
 			//Get the Component
 			ResourcesFX.IContractorsLicenseCollection licenses = (ResourcesFX.IContractorsLicenseCollection) CompList.GetByID(_CompListId);
 			

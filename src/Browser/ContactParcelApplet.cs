@@ -45,7 +45,6 @@ namespace Welririx.Core.Browser
 		/// <returns>Result</returns>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
 			IParcelContactLinkCollection links = (IParcelContactLinkCollection) CompList.GetByID(_CompListId);
 			return LoadData((int)this.Key, links);
 		}

@@ -43,7 +43,6 @@ namespace Welririx.Core.Browser
 		/// <returns>Result</returns>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
 			IPropertyInformationContactCollection links = (IPropertyInformationContactCollection) CompList.GetByID(_CompListId);
 			return LoadData((int)this.Key, links);
 		}

@@ -44,7 +44,6 @@ namespace Welririx.Core.Browser
 		/// <returns>Result</returns>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
             IServiceRequestCollection requests = (IServiceRequestCollection)CompList.GetByID(_CompListId);
 			return LoadData((int)this.Key, requests);
 		}

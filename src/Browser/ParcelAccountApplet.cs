@@ -45,8 +45,6 @@ namespace Welririx.Core.Browser
 		/// <returns>Result</returns>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
-			
 			IAccountCollection accounts = (IAccountCollection) CompList.GetByID(_CompListId);
 			
 			return LoadData( (int) Key, accounts );

@@ -40,7 +40,6 @@ namespace Welririx.Core.Browser
 		/// <returns>Result</returns>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
 			IAddressParcelLinkCollection links = (IAddressParcelLinkCollection) CompList.GetByID(_CompListId);
 			return LoadData((int)this.Key, links);
 		}

@@ -102,8 +102,6 @@ namespace Welririx.Core.Browser
 		/// <returns></returns>
 		protected override Result InitialLoad()
 		{
-			Result result = Result.Success;
-
             //Get the Collection
             CRMFX.IServiceRequestCollection requests
                 = (CRMFX.IServiceRequestCollection) CompList.GetByID(_CompListId);
